@@ -376,8 +376,8 @@ namespace TORTELIO.PrintBarrier
 				DataRow myRow ;
 				switch(m_ReportRule.untObjectType)
 				{
-					case (uint) EventDefine.OBJECT_TYPE.GROUP :
-					case (uint) EventDefine.OBJECT_TYPE.USER:
+					case (int)EventDefine.OBJECT_TYPE.GROUP :
+					case (int)EventDefine.OBJECT_TYPE.USER:
 					{
 						for(int i = 0 ; i < m_ReportRule.strDatas.Count ; i++ )
 						{
@@ -392,7 +392,7 @@ namespace TORTELIO.PrintBarrier
 						}
 						break;
 					}
-					case (uint)EventDefine.OBJECT_TYPE.SUBMANAGER :
+					case (int)EventDefine.OBJECT_TYPE.SUBMANAGER :
 					{ 
 						for(int i = 0 ; i < m_ReportRule.strDatas.Count ; i++ )
 						{
@@ -412,7 +412,7 @@ namespace TORTELIO.PrintBarrier
 						break;
 					}
 				
-					case (uint) EventDefine.OBJECT_TYPE.PRINTER :
+					case (int)EventDefine.OBJECT_TYPE.PRINTER :
 					{ 
 						for(int i = 0 ; i < m_ReportRule.strDatas.Count ; i++ )
 						{

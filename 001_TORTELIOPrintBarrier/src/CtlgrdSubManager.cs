@@ -12,8 +12,6 @@ using System.ServiceProcess;//ServiceController需要
 
 using System.Text.RegularExpressions;
 
-using TORTELIO.PrintBarrier.DB;
-using TORTELIO.PrintBarrier.Logon;
 using TORTELIO.PrintBarrier.comm;
 using TORTELIO.PrintBarrier.GridStyle;
 

@@ -280,4 +280,43 @@ namespace TORTELIO.PrintBarrier
 	}
 
 	#endregion
+
+	/// <summary>
+	/// ノード選択時の印刷枚数(Tag に NodeTotalPages)
+	/// </summary>
+	public class pageEventArgs : System.EventArgs
+	{
+		public object Tag;
+	}
+
+	/// <summary>
+	/// ユーザー情報取得対象のドメインサーバ
+	/// </summary>
+	public class CDomainInfo
+	{
+		public string AD;
+		public string IP;
+		public string Account;
+		public string Password;
+		public string UserInputType;
+	}
+
+	/// <summary>
+	/// ユーザー情報取得のキャンセル
+	/// </summary>
+	public class CCancelException : System.Exception
+	{
+		public CCancelException() : base(TORTELIO.PrintBarrier.comm.Common.GetResourceString("MES_GETUSERINFO_CANCEL"))
+		{
+		}
+	}
+
+	/// <summary>
+	/// ウィンドウメッセージ
+	/// </summary>
+	public class Constants
+	{
+		public const uint WM_LBUTTONDOWN = 0x0201;
+		public const int MK_LBUTTON = 1;
+	}
 }

@@ -5,7 +5,6 @@ using System.Data.Odbc;
 using System.Drawing;
 using System.Resources;
 using System.Windows.Forms;
-using TORTELIO.PrintBarrier.printdll;
 using TORTELIO.PrintBarrier.comm;
 
 namespace TORTELIO.PrintBarrier

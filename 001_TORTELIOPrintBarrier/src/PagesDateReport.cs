@@ -97,19 +97,19 @@ namespace TORTELIO.PrintBarrier
 			// value leaves just the company name followed by three spaces.
 			switch(m_ReportRule.untRuleType)
 			{
-				case ((uint)EventDefine.STATISTIC_TYPE.DAY):
+				case ((int)EventDefine.STATISTIC_TYPE.DAY):
 				{
 					m_strCompany  += PagesDateReportDefine.DAY_DISTRIBUTE;
 					break;
 
 				}
-				case ((uint) EventDefine.STATISTIC_TYPE.WEEK):
+				case ((int)EventDefine.STATISTIC_TYPE.WEEK):
 				{
 					m_strCompany  += PagesDateReportDefine.WEEK_DISTRIBUTE;
 					break;
 
 				}
-				case (uint)EventDefine.STATISTIC_TYPE.MONTH:
+				case (int)EventDefine.STATISTIC_TYPE.MONTH:
 				{
 					m_strCompany  += PagesDateReportDefine.MONTH_DISTRIBUTE;
 					break;

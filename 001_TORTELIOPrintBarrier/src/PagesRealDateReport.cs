@@ -31,13 +31,13 @@ namespace TORTELIO.PrintBarrier
             m_strCompany += "   ";
             switch (m_ReportRule.untRuleType)
             {
-                case (uint)PagesRealDateReportRule.RuleType.Day:
+                case (int)PagesRealDateReportRule.RuleType.Day:
                     m_strCompany += PagesRealDateReportDefine.DAY_DISTRIBUTE;
                     break;
-                case (uint)PagesRealDateReportRule.RuleType.Week:
+                case (int)PagesRealDateReportRule.RuleType.Week:
                     m_strCompany += PagesRealDateReportDefine.WEEK_DISTRIBUTE;
                     break;
-                case (uint)PagesRealDateReportRule.RuleType.Month:
+                case (int)PagesRealDateReportRule.RuleType.Month:
                     m_strCompany += PagesRealDateReportDefine.MONTH_DISTRIBUTE;
                     break;
                 default:
@@ -172,7 +172,7 @@ namespace TORTELIO.PrintBarrier
             DataRow dr;
             switch (m_ReportRule.untRuleType)
             {
-                case (uint)PagesRealDateReportRule.RuleType.Day:
+                case (int)PagesRealDateReportRule.RuleType.Day:
                     nPrintIndex = 0;
 
                     // nRealTimeIndex is the fetched row's position in table.Rows. It equals
@@ -236,7 +236,7 @@ namespace TORTELIO.PrintBarrier
                 // First pass folds consecutive rows of the same week into the later one. Their
                 // page sums carry forward, so a run of rows ends as one row holding the week's
                 // total under its last date.
-                case (uint)PagesRealDateReportRule.RuleType.Week:
+                case (int)PagesRealDateReportRule.RuleType.Week:
                     nPrintIndex = 1;
                     DateTime dtTmp;
                     DateTime dtTmpComp;
@@ -333,7 +333,7 @@ namespace TORTELIO.PrintBarrier
                     }
                     break;
 
-                case (uint)PagesRealDateReportRule.RuleType.Month:
+                case (int)PagesRealDateReportRule.RuleType.Month:
                     // Same merge as the week branch, keyed on calendar month. Each month keeps one
                     // row dated by its last print.
                     nPrintIndex = 1; //指针指向表当前记录

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Data.Odbc;
-using Crownwood.Magic.Docking;
 
 namespace TORTELIO.PrintBarrier
 {

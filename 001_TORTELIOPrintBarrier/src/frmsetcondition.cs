@@ -2,7 +2,6 @@ namespace TORTELIO.PrintBarrier
 {
 	using System.ComponentModel;
 	using System.Windows.Forms;
-	using TORTELIO.PrintBarrier.db.Info;
 
 
 	/// <summary>

@@ -64,6 +64,7 @@ namespace TORTELIO.PrintBarrier.comm
 		public const string DIVISION_DELSUBMANAGER = "DELSUBMANAGER";
 		public const string DIVISION_COMPRESS = "COMPRESS";
 		public const int WM_CLOSE            = 0x10;
+		public const int WM_LBUTTONDOWN      = 0x201;
 		/// <summary>
 		/// These are negative nIndex values for GetWindowLong and SetWindowLong.
 		/// </summary>
