@@ -376,7 +376,7 @@ namespace TORTELIO.PrintBarrier
 				DataRow myRow ;
 				switch(m_ReportRule.untObjectType)
 				{
-					case (int)EventDefine.OBJECT_TYPE.GROUP :
+					case (int)EventDefine.OBJECT_TYPE.SUBMANAGER :
 					case (int)EventDefine.OBJECT_TYPE.USER:
 					{
 						for(int i = 0 ; i < m_ReportRule.strDatas.Count ; i++ )
@@ -392,7 +392,7 @@ namespace TORTELIO.PrintBarrier
 						}
 						break;
 					}
-					case (int)EventDefine.OBJECT_TYPE.SUBMANAGER :
+					case (int)EventDefine.OBJECT_TYPE.GROUP :
 					{ 
 						for(int i = 0 ; i < m_ReportRule.strDatas.Count ; i++ )
 						{

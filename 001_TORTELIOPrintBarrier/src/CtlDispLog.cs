@@ -516,6 +516,8 @@ namespace TORTELIO.PrintBarrier
 			dt.Columns.Add(new DataColumn("LogInputDateTime", typeof(string)));
 
 			//datagrid初期化
+			// No new row: Mono's read-only DataGrid otherwise tries to edit a row it never made.
+			dt.DefaultView.AllowNew=false;
 			this.grdLog.DataSource=dt;
 
 			CheckNavigator();
@@ -619,6 +621,9 @@ namespace TORTELIO.PrintBarrier
 
 				if (dsLog.Tables[0].Rows.Count>0)
 				{
+					// Rows are added while the grid is unbound: Mono's DataGrid, bound to an empty
+					// table on screen, fails on the first added row and then ignores row selection.
+					this.grdLog.DataSource=null;
 					//データがあったときの処理
 					for (int i=0;i<dsLog.Tables[0].Rows.Count;i++)
 					{
@@ -675,6 +680,7 @@ namespace TORTELIO.PrintBarrier
 						intCnt++;
 
 					}
+					this.grdLog.DataSource=dt;
 				}
 			}
 			catch

@@ -1813,7 +1813,7 @@ namespace TORTELIO.PrintBarrier
 					// The quoted name is used only in the keyword query below; the page lookup
 					// gets the raw name and quotes it itself.
 					account = account.Replace("'","''");
-					NodeTotalPages printedPageForNode = GetUserPrintedPages(row["Account"].ToString(), groupId, domain);
+					printedPageForNode = GetUserPrintedPages(row["Account"].ToString(), groupId, domain);
 					try
 					{
 						row1[nPrintpagesIndex] = (printedPageForNode.pageMono + printedPageForNode.pageColor);

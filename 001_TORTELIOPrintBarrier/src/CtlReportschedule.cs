@@ -1102,6 +1102,8 @@ namespace TORTELIO.PrintBarrier
 				drSche[1] = strsql;
 				dtSchedule.Rows.Add(drSche);
 			}
+			//Monoの読み取り専用DataGridは空の表に最初に足した行をグリッドに持たないため、結び直す
+			if (iCount == 1) { grdSchedule.DataSource = null; grdSchedule.DataSource = dtSchedule; }
 			return true;
 		}
 
@@ -1178,6 +1180,8 @@ namespace TORTELIO.PrintBarrier
 
 
 			dtMailAddress.Rows.Add(dr);
+			//Monoの読み取り専用DataGridは空の表に最初に足した行をグリッドに持たないため、結び直す
+			if (dtMailAddress.Rows.Count == 1) { grdMailAddress.DataSource = null; grdMailAddress.DataSource = dtMailAddress; }
 
 			//100件で追加不可
 			if (dtMailAddress.Rows.Count == 100)
@@ -1471,6 +1475,7 @@ namespace TORTELIO.PrintBarrier
 					dr2[0] = dr1.GetString(0);
 					dtMailAddress.Rows.Add(dr2);
 				}
+				if (dtMailAddress.Rows.Count == 1) { grdMailAddress.DataSource = null; grdMailAddress.DataSource = dtMailAddress; }
 			}
 			catch (Exception e1)
 			{

@@ -147,7 +147,7 @@ namespace TORTELIO.PrintBarrier
                         string str_UpdateTime_Hour = this.cmbTime.SelectedItem.ToString();
                         int_UpdateTime_Hour = int.Parse(str_UpdateTime_Hour.Substring(0, 2));
                         CAccessDB.Timeout = CAccessReg.CReadRegLogQueryTimeOut();
-                        string strBeginDate = this.dtpBeginDate.Text + " " + this.cmbTime.SelectedItem.ToString();
+                        string strBeginDate = this.dtpBeginDate.Value.ToShortDateString() + " " + this.cmbTime.SelectedItem.ToString();
                         try
                         {
                             string strDelUserLimitCmd = " UPDATE T_GroupLimit SET  Pages_File = " + this.nudFilePage.Value.ToString() + ", Flag_Print = " + flag_print.ToString() + ",  UpdateType = " + updatetype.ToString() + ", Update_Time = " + int_UpdateTime_Hour.ToString() + ",NextReset_DateTime = '" + strBeginDate + "', Dtime_Update = GetDate()  FROM T_GroupLimit, T_Group  WHERE T_GroupLimit.ID = T_Group.ID AND T_Group.ReportID LIKE '" + this.ReportID + "%'";

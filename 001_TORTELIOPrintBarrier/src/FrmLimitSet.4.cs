@@ -572,13 +572,13 @@ namespace TORTELIO.PrintBarrier
                                     // current value.
                                     if ((byUpdateType != 0) && (row["NextReset_DateTime"] != DBNull.Value))
                                     {
-                                        dtpBeginDate.Text = (Convert.ToDateTime(row["NextReset_DateTime"])).ToString();
+                                        dtpBeginDate.Value = Convert.ToDateTime(row["NextReset_DateTime"]);
                                     }
 
                                     // The starting date and hour as loaded are saved here so they
                                     // can be compared later. SelectedItem must match one of
                                     // cmbTime's items, or this line throws into the catch below.
-                                    m_strBeginDateOld = dtpBeginDate.Text + " " + this.cmbTime.SelectedItem.ToString();
+                                    m_strBeginDateOld = dtpBeginDate.Value.ToShortDateString() + " " + this.cmbTime.SelectedItem.ToString();
                                 }
                                 catch
                                 { //没找到记录

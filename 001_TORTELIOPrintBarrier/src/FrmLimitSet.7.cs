@@ -3,7 +3,6 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Data;
 using System.Text;
-using CrystalDecisions.Shared;
 using TORTELIO.PrintBarrier.comm;
 
 namespace TORTELIO.PrintBarrier

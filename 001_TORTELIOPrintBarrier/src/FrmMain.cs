@@ -885,7 +885,7 @@ namespace TORTELIO.PrintBarrier
 								// Ordinal 1 is Flag_LogInCheck, from the column order of the
 								// SELECT at 844. Reordering that column list changes which flag is
 								// tested. A value of 2 turns on the administrator password prompt.
-								if (dataReader.GetInt16(1) == 2)
+								if (dataReader.Read() && dataReader.GetInt16(1) == 2)
 								{
 									dataReader.Close();
 									strSql = "SELECT Name FROM T_Authority";
@@ -962,7 +962,7 @@ namespace TORTELIO.PrintBarrier
 						}
 						else
 						{
-							if (dataReader.GetInt16(1) == 2)
+							if (dataReader.Read() && dataReader.GetInt16(1) == 2)
 							{
 								dataReader.Close();
 								strSql = "SELECT Name FROM T_Authority";
@@ -2549,6 +2549,9 @@ namespace TORTELIO.PrintBarrier
 				case 11:
 					sCtrlName = "CtlReportschedule";
 					break;
+				case 12:
+					sCtrlName = "CtlLoadUser";
+					break;
 				case 70:
 					sCtrlName = "";
 					break;
@@ -2641,8 +2644,6 @@ namespace TORTELIO.PrintBarrier
 					case "CtlReportschedule":
 						   ctlReportschedule.Dispose();
 						break;
-					// CtlLoadUser has no case in the name switch above. A request for 12 therefore
-					// never counts as already open, and the view is rebuilt each time.
 					case "CtlLoadUser":
 						   ctlLoadUser.Dispose();
 						break;

@@ -171,7 +171,7 @@ namespace TORTELIO.PrintBarrier
 			switch (m_ReportRule.untRuleType)
 			{
 				//日別
-				case(uint)EventDefine.STATISTIC_TYPE.DAY:
+				case(int)EventDefine.STATISTIC_TYPE.DAY:
 				{
 					// index2 points at the table row matching arryRows[index1], counting the zero
 					// rows already inserted ahead of it.
@@ -220,7 +220,7 @@ namespace TORTELIO.PrintBarrier
 					break;
 				}
 				//週別
-				case( uint)EventDefine.STATISTIC_TYPE.WEEK:
+				case( int)EventDefine.STATISTIC_TYPE.WEEK:
 				{
 					 
 					// This pass merges rows of the same week: each row's pages are added to the
@@ -290,7 +290,7 @@ namespace TORTELIO.PrintBarrier
 					break;
 				}
 				//月別
-				case( uint)EventDefine.STATISTIC_TYPE.MONTH:
+				case( int)EventDefine.STATISTIC_TYPE.MONTH:
 				{
 					// The same merge as the weekly branch, keyed on calendar month.
 					for(index1 = 1; index1 < arryRows.Length; index1++)

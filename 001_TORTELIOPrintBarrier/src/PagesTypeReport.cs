@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.Data.Odbc;
+using PdfCreate;
 
 namespace TORTELIO.PrintBarrier
 {

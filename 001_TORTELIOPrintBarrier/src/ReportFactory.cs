@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using System.Web.Mail;
 
 using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Shared;
@@ -249,6 +250,61 @@ namespace TORTELIO.PrintBarrier
                 Console.WriteLine("Unknown Exception occurred {0}", ex.Message);
                 Console.WriteLine("Here is the Full Message output");
                 Console.WriteLine("{0}", ex.ToString());
+            }
+        }
+
+        //以下内容用以实现将pdf发送邮寄
+        public void SendByMail(string strPdfPath,string strPdfName,string strFrom,string strFPwd,string strMTo,string strSmtp)
+        {
+            try
+            {
+                MailMessage m		= new MailMessage();
+                m.From				= strFrom;
+                m.To				= strMTo;
+                m.Subject			= strPdfName;
+                m.Priority			= MailPriority.Low;
+                m.BodyFormat		= MailFormat.Text;
+                m.Body				= strPdfName;
+                // The attachment path is a plain concatenation, so strPdfPath must already end
+                // with a directory separator.
+                MailAttachment att	= new MailAttachment(strPdfPath + strPdfName,MailEncoding.Base64);
+                m.Attachments.Add(att);
+
+                // These CDO configuration fields turn on SMTP authentication, using the sender
+                // address as the user name together with strFPwd.
+                m.Fields.Add("http://schemas.microsoft.com/cdo/configuration/smtpauthenticate","1");
+                m.Fields.Add("http://schemas.microsoft.com/cdo/configuration/sendusername",strFrom);
+                m.Fields.Add("http://schemas.microsoft.com/cdo/configuration/sendpassword",strFPwd);
+
+                try
+                {
+
+                    SmtpMail.SmtpServer	= strSmtp;
+                    SmtpMail.Send(m);
+
+                }
+                catch(System.Web.HttpException e)
+                {
+                    Console.WriteLine("{0}",e.Message);
+                    Console.WriteLine("Here is the full error message output");
+                    Console.Write("{0}",e.ToString());
+                }
+            }
+            catch(System.IndexOutOfRangeException)
+            {
+                Console.WriteLine("Usage SendMail.exe <to> <from> <subject> <body>");
+                Console.WriteLine("<to> the addresses of the email recipients");
+                Console.WriteLine("<from> your email address");
+                Console.WriteLine("<subject> subject of your email");
+                Console.WriteLine("<body> the text of the email");
+                Console.WriteLine("Example:");
+                Console.WriteLine("SendMail.exe SomeOne@Contoso.com;SomeOther@Contoso.com Me@contoso.com Hi hello");
+            }
+            catch(Exception e)
+            {
+                Console.WriteLine("Unknown Exception occurred {0}",e.Message);
+                Console.WriteLine("Here is the Full Message output");
+                Console.WriteLine("{0}",e.ToString());
             }
         }
     }
