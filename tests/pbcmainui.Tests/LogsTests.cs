@@ -22,27 +22,7 @@ namespace pbcmainui.Tests
 		static object Call(object o, string name, params object[] args) { return o.GetType().GetMethod(name, Any).Invoke(o, args); }
 		static void Handler(object o, string name) { Call(o, name, null, EventArgs.Empty); }
 
-		/// <summary>Runs action, closing each modal dialog it opens with result; returns the message texts / form names.</summary>
-		static List<string> Answer(DialogResult result, Action action, Action<Form> look = null)
-		{
-			List<string> seen = new List<string>();
-			Timer timer = new Timer();
-			timer.Interval = 50;
-			timer.Tick += delegate
-			{
-				foreach (Form f in Application.OpenForms.Cast<Form>().Where(x => x.Modal && x.Visible).ToArray())
-				{
-					FieldInfo text = f.GetType().GetField("msgbox_text", Any);
-					seen.Add(text != null ? (string)text.GetValue(f) : f.Name);
-					if (look != null) look(f);
-					f.DialogResult = result;
-				}
-			};
-			timer.Start();
-			try { action(); }
-			finally { timer.Dispose(); }
-			return seen;
-		}
+		static List<string> Answer(DialogResult result, Action action, Action<Form> look = null) { return TestDb.Answer(result, action, look); }
 
 		/// <summary>The main window showing right-hand view n (and left panel left), as the menus do.</summary>
 		static FrmMain Main(int left, int right)

@@ -140,7 +140,7 @@ namespace pbcmainui.Tests
 		[Fact]
 		public void EveryView_OpensFromTheMainWindow_AndReplacesThePreviousOne_AndTheVersionBoxShowsTheVersion()
 		{
-			TestDb.Connect();
+			TestDb.Exec("DELETE FROM T_SubManager WHERE ComputerName IS NULL OR ComputerName = ''");
 			string[,] steps = {
 				{ "mnuUserManage_Click", "CtlManagerUser" }, { "tskLoadUser_Click", "CtlLoadUser" }, { "mnuEnvironment_Click", "CtlgrdDomainServer" },
 				{ "tskSubManage_Click", "CtlSubManageBulid" }, { "tskSubConstruct_Click", "CtlgrdSubManager" }, { "mnuLogShow_Click", "CtlDispLog" },

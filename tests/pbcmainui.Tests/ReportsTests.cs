@@ -92,8 +92,8 @@ namespace pbcmainui.Tests
 			TestDb.Exec("INSERT INTO T_Account (GroupID, Account, Domain) VALUES (7003, 'RptU3', 'D')");
 			TestDb.Exec("INSERT INTO T_Limit (GroupID, Account, Domain, Flag_Limit, Pages_Clr, Pages_Mono) VALUES (7002, 'RptU1', 'D', 1, 20, 100)");
 			TestDb.Exec("INSERT INTO T_Limit (GroupID, Account, Domain, Flag_Limit, Pages_Clr, Pages_Mono) VALUES (7002, 'RptU2', 'D', 1, 20, 100)");
-			TestDb.Exec("INSERT INTO T_SubManager (Name) VALUES ('RptSub1')");
-			TestDb.Exec("INSERT INTO T_SubManager (Name) VALUES ('RptSub2')");
+			TestDb.Exec("INSERT INTO T_SubManager (Name, ComputerName, IP) VALUES ('RptSub1', 'pc-r1', '10.0.1.1')");
+			TestDb.Exec("INSERT INTO T_SubManager (Name, ComputerName, IP) VALUES ('RptSub2', 'pc-r2', '10.0.1.2')");
 			TestDb.Exec("INSERT INTO T_OptionOther (PageType, PageSize, PageCost) VALUES (1, 99, 2)");
 			TestDb.Exec("INSERT INTO T_OptionOther (PageType, PageSize, PageCost) VALUES (2, 99, 10)");
 			// date, pages, all, out, group, account, sub-manager, printer, driver, port, colour

@@ -40,7 +40,7 @@ namespace pbcmainui.Tests
 		}
 
 		/// <summary>Runs action, closing each modal dialog it opens with result; returns the message texts / form names.</summary>
-		public static List<string> Answer(DialogResult result, Action action)
+		public static List<string> Answer(DialogResult result, Action action, Action<Form> look = null)
 		{
 			List<string> seen = new List<string>();
 			Timer timer = new Timer();
@@ -51,6 +51,7 @@ namespace pbcmainui.Tests
 				{
 					FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
 					seen.Add(text != null ? (string)text.GetValue(f) : f.Name);
+					if (look != null) look(f);
 					f.DialogResult = result;
 				}
 			};
