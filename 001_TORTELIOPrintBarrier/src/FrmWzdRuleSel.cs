@@ -206,6 +206,82 @@ namespace TORTELIO.PrintBarrier
         }
 
         /// <summary>
+        /// ルール一覧のSQL（T_ReportRule ⋈ T_ReportRuleOther）の1行をReportRuleに設定する
+        /// </summary>
+        internal static void ReadRuleRow(OdbcDataReader rd)
+        {
+            //オブジェクトID	＋	集計タイプはレポート作成２画面で
+            //表示するオブジェクトを絞込む際に利用
+            ReportRule.untObjectType = rd.GetByte(rd.GetOrdinal("ObjectType"));
+            // RuleType is read as a byte; values 6 and 7 skip the graph and term columns
+            // below.
+            ReportRule.untRuleType = rd.GetByte(rd.GetOrdinal("RuleType"));
+
+            //データ１件ずつ取得
+            //MGR利用者プリンタ部門のときはStringに格納
+            if (ReportRule.untObjectType == 3)
+            {
+                // For object type 3 the Data values go into strBelongObject; findData
+                // later turns them into printer names in strDatas.
+                ReportRule.strBelongObject.Add(rd.GetString(rd.GetOrdinal("Data")));
+            }
+            else
+            {
+                // strDatas and strBelongObject are only ever appended to here, so whatever
+                // is already in them from an earlier run stays in front of the new values.
+                ReportRule.strDatas.Add(rd.GetString(rd.GetOrdinal("Data")));
+            }
+
+
+            //所属オブジェクトはStringに格納
+            if (ReportRule.strBelongObject.Count == 0 && ReportRule.untObjectType != 3)
+            {
+                // The first row seeds the owning-object list; later rows add a value only
+                // if it is not already there.
+                ReportRule.strBelongObject.Add(rd.GetString(rd.GetOrdinal("BelongObject")));
+            }
+            else
+            {
+                // Stays false when the list is empty, so the value read below is still
+                // added.
+                bool chk = false;
+
+                for (int i = 0; i < ReportRule.strBelongObject.Count; i++)
+                {
+                    chk = rd.GetString(rd.GetOrdinal("BelongObject"))
+                                        .Equals(ReportRule.strBelongObject[i]);
+                    if (chk)
+                    {
+                        break;
+                    }
+                }
+                if (!chk)
+                {
+                    // Keeps strBelongObject free of duplicates: rows with A, A, B leave
+                    // [A, B].
+                    ReportRule.strBelongObject.Add(rd.GetString(rd.GetOrdinal("BelongObject")));
+                }
+            }
+
+            //１件ずつ取得
+            if (ReportRule.untRuleType != 6 && ReportRule.untRuleType != 7)
+            {
+                // Only rule types other than 6 and 7 read graph and term settings.
+                ReportRule.untGraphType = rd.GetByte(rd.GetOrdinal("GraphType"));
+                ReportRule.untTermType = rd.GetByte(rd.GetOrdinal("TermType"));
+
+                if (ReportRule.untTermType == 6)
+                {
+                    // A term type of 6 uses a fixed range, stored as yyyy/MM/dd text, for
+                    // example 2024/01/05.
+                    ReportRule.dateBegin = rd.GetDate(rd.GetOrdinal("BeginDate")).ToString(TIMEFORMAT);
+                    ReportRule.dateEnd = rd.GetDate(rd.GetOrdinal("EndDate")).ToString(TIMEFORMAT);
+                }
+            }
+            //TORTELIO090209 パフォ対応修正 ここまで
+        }
+
+        /// <summary>
         /// 「次へ」ボタンを押下すると発生するイベント
         /// ルール名にもとづいた装飾情報取得
         /// 「作成タイプ」　でレポートに表示するオブジェクトを選択
@@ -237,76 +313,7 @@ namespace TORTELIO.PrintBarrier
                 // fields are rewritten on every row and the last row's values win.
                 while (rd.Read())
                 {
-                    //オブジェクトID	＋	集計タイプはレポート作成２画面で
-                    //表示するオブジェクトを絞込む際に利用
-                    ReportRule.untObjectType = rd.GetByte(rd.GetOrdinal("ObjectType"));
-                    // RuleType is read as a byte; values 6 and 7 skip the graph and term columns
-                    // below.
-                    ReportRule.untRuleType = rd.GetByte(rd.GetOrdinal("RuleType"));
-
-                    //データ１件ずつ取得
-                    //MGR利用者プリンタ部門のときはStringに格納
-                    if (ReportRule.untObjectType == 3)
-                    {
-                        // For object type 3 the Data values go into strBelongObject; findData
-                        // later turns them into printer names in strDatas.
-                        ReportRule.strBelongObject.Add(rd.GetString(rd.GetOrdinal("Data")));
-                    }
-                    else
-                    {
-                        // strDatas and strBelongObject are only ever appended to here, so whatever
-                        // is already in them from an earlier run stays in front of the new values.
-                        ReportRule.strDatas.Add(rd.GetString(rd.GetOrdinal("Data")));
-                    }
-
-
-                    //所属オブジェクトはStringに格納
-                    if (ReportRule.strBelongObject.Count == 0 && ReportRule.untObjectType != 3)
-                    {
-                        // The first row seeds the owning-object list; later rows add a value only
-                        // if it is not already there.
-                        ReportRule.strBelongObject.Add(rd.GetString(rd.GetOrdinal("BelongObject")));
-                    }
-                    else
-                    {
-                        // Stays false when the list is empty, so the value read below is still
-                        // added.
-                        bool chk = false;
-
-                        for (int i = 0; i < ReportRule.strBelongObject.Count; i++)
-                        {
-                            chk = rd.GetString(rd.GetOrdinal("BelongObject"))
-                                                .Equals(ReportRule.strBelongObject[i]);
-                            if (chk)
-                            {
-                                break;
-                            }
-                        }
-                        if (!chk)
-                        {
-                            // Keeps strBelongObject free of duplicates: rows with A, A, B leave
-                            // [A, B].
-                            ReportRule.strBelongObject.Add(rd.GetString(rd.GetOrdinal("BelongObject")));
-                        }
-                    }
-
-                    //１件ずつ取得
-                    if (ReportRule.untRuleType != 6 && ReportRule.untRuleType != 7)
-                    {
-                        // Only rule types other than 6 and 7 read graph and term settings.
-                        ReportRule.untGraphType = rd.GetByte(rd.GetOrdinal("GraphType"));
-                        ReportRule.untTermType = rd.GetByte(rd.GetOrdinal("TermType"));
-
-                        if (ReportRule.untTermType == 6)
-                        {
-                            // A term type of 6 uses a fixed range, stored as yyyy/MM/dd text, for
-                            // example 2024/01/05.
-                            ReportRule.dateBegin = rd.GetDate(rd.GetOrdinal("BeginDate")).ToString(TIMEFORMAT);
-                            ReportRule.dateEnd = rd.GetDate(rd.GetOrdinal("EndDate")).ToString(TIMEFORMAT);
-                        }
-                    }
-                    //TORTELIO090209 パフォ対応修正 ここまで
-                   
+                    ReadRuleRow(rd);
                 }
             }
             catch (Exception ex)

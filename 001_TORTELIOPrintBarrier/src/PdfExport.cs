@@ -71,26 +71,7 @@ namespace TORTELIO.PrintBarrier
 			{
 				while (rd.Read())
 				{
-					ReportRule.untObjectType = rd.GetByte(rd.GetOrdinal("ObjectType"));
-					ReportRule.untRuleType = rd.GetByte(rd.GetOrdinal("RuleType"));
-					//プリンタはDataが所属オブジェクト
-					if (ReportRule.untObjectType == 3)
-						ReportRule.strBelongObject.Add(rd.GetString(rd.GetOrdinal("Data")));
-					else
-						ReportRule.strDatas.Add(rd.GetString(rd.GetOrdinal("Data")));
-					string strBelong = rd.GetString(rd.GetOrdinal("BelongObject"));
-					if (!ReportRule.strBelongObject.Contains(strBelong)) ReportRule.strBelongObject.Add(strBelong);
-
-					if (ReportRule.untRuleType != 6 && ReportRule.untRuleType != 7)
-					{
-						ReportRule.untGraphType = rd.GetByte(rd.GetOrdinal("GraphType"));
-						ReportRule.untTermType = rd.GetByte(rd.GetOrdinal("TermType"));
-						if (ReportRule.untTermType == 6)
-						{
-							ReportRule.dateBegin = rd.GetDate(rd.GetOrdinal("BeginDate")).ToString("yyyy/MM/dd");
-							ReportRule.dateEnd = rd.GetDate(rd.GetOrdinal("EndDate")).ToString("yyyy/MM/dd");
-						}
-					}
+					FrmWzdRuleSel.ReadRuleRow(rd);
 				}
 			}
 			finally
