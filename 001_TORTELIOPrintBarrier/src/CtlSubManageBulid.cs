@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Data;
 using System.Data.Odbc;
 using System.Windows.Forms;
@@ -7,8 +8,9 @@ using TORTELIO.PrintBarrier.comm;
 namespace TORTELIO.PrintBarrier
 {
 	/// <summary>
-	/// サブマネージャー管理設定。ツリーで選んだグループとその下位グループ（ReportID の前方一致）を
-	/// 管理するサブマネージャー（T_Group.SubManager）を T_SubManager から選んで設定する。
+	/// サブマネージャー管理設定。ドメインから取得したグループ（T_DM_Group）を下位グループとアカウントごと
+	/// 管理グループ（T_Group）に取り込み、管理から外す。ツリーで選んだグループとその下位グループ
+	/// （ReportID の前方一致）を管理するサブマネージャー（T_Group.SubManager）を T_SubManager から選んで設定する。
 	/// </summary>
 	public class CtlSubManageBulid : System.Windows.Forms.UserControl
 	{
@@ -20,6 +22,14 @@ namespace TORTELIO.PrintBarrier
 		private System.Windows.Forms.Label lblSubManager;
 		public System.Windows.Forms.ListBox lsbSubManager;
 		public System.Windows.Forms.Button btnSet;
+		public System.Windows.Forms.Button btnRemove;
+		private System.Windows.Forms.Splitter splRight;
+		private System.Windows.Forms.Panel pnlDomain;
+		private System.Windows.Forms.Label lblDomain;
+		public System.Windows.Forms.TreeView tvwDomain;
+		private System.Windows.Forms.Panel pnlDomainButton;
+		public System.Windows.Forms.Button btnAddTop;
+		public System.Windows.Forms.Button btnAddChild;
 		private System.ComponentModel.Container components = null;
 
 		/// <summary>
@@ -55,7 +65,17 @@ namespace TORTELIO.PrintBarrier
 			this.lblSubManager = new System.Windows.Forms.Label();
 			this.lsbSubManager = new System.Windows.Forms.ListBox();
 			this.btnSet = new System.Windows.Forms.Button();
+			this.btnRemove = new System.Windows.Forms.Button();
+			this.splRight = new System.Windows.Forms.Splitter();
+			this.pnlDomain = new System.Windows.Forms.Panel();
+			this.lblDomain = new System.Windows.Forms.Label();
+			this.tvwDomain = new System.Windows.Forms.TreeView();
+			this.pnlDomainButton = new System.Windows.Forms.Panel();
+			this.btnAddTop = new System.Windows.Forms.Button();
+			this.btnAddChild = new System.Windows.Forms.Button();
 			this.pnlSet.SuspendLayout();
+			this.pnlDomain.SuspendLayout();
+			this.pnlDomainButton.SuspendLayout();
 			this.SuspendLayout();
 			// 
 			// cGroupTree
@@ -78,6 +98,7 @@ namespace TORTELIO.PrintBarrier
 			// 
 			// pnlSet
 			// 
+			this.pnlSet.Controls.Add(this.btnRemove);
 			this.pnlSet.Controls.Add(this.btnSet);
 			this.pnlSet.Controls.Add(this.lsbSubManager);
 			this.pnlSet.Controls.Add(this.lblSubManager);
@@ -86,7 +107,7 @@ namespace TORTELIO.PrintBarrier
 			this.pnlSet.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.pnlSet.Location = new System.Drawing.Point(204, 0);
 			this.pnlSet.Name = "pnlSet";
-			this.pnlSet.Size = new System.Drawing.Size(316, 352);
+			this.pnlSet.Size = new System.Drawing.Size(176, 352);
 			this.pnlSet.TabIndex = 2;
 			// 
 			// lblGroup
@@ -99,44 +120,121 @@ namespace TORTELIO.PrintBarrier
 			// 
 			// lblGroupName
 			// 
-			this.lblGroupName.Location = new System.Drawing.Point(100, 12);
+			this.lblGroupName.Location = new System.Drawing.Point(12, 32);
 			this.lblGroupName.Name = "lblGroupName";
-			this.lblGroupName.Size = new System.Drawing.Size(200, 16);
+			this.lblGroupName.Size = new System.Drawing.Size(150, 16);
 			this.lblGroupName.TabIndex = 1;
 			// 
 			// lblSubManager
 			// 
-			this.lblSubManager.Location = new System.Drawing.Point(12, 40);
+			this.lblSubManager.Location = new System.Drawing.Point(12, 56);
 			this.lblSubManager.Name = "lblSubManager";
-			this.lblSubManager.Size = new System.Drawing.Size(200, 16);
+			this.lblSubManager.Size = new System.Drawing.Size(150, 16);
 			this.lblSubManager.TabIndex = 2;
 			this.lblSubManager.Text = "管理サブマネージャー(&M)：";
 			// 
 			// lsbSubManager
 			// 
-			this.lsbSubManager.Location = new System.Drawing.Point(12, 60);
+			this.lsbSubManager.Location = new System.Drawing.Point(12, 76);
 			this.lsbSubManager.Name = "lsbSubManager";
-			this.lsbSubManager.Size = new System.Drawing.Size(200, 196);
+			this.lsbSubManager.Size = new System.Drawing.Size(150, 160);
 			this.lsbSubManager.TabIndex = 3;
 			// 
 			// btnSet
 			// 
 			this.btnSet.Enabled = false;
-			this.btnSet.Location = new System.Drawing.Point(132, 264);
+			this.btnSet.Location = new System.Drawing.Point(12, 244);
 			this.btnSet.Name = "btnSet";
-			this.btnSet.Size = new System.Drawing.Size(80, 24);
+			this.btnSet.Size = new System.Drawing.Size(150, 24);
 			this.btnSet.TabIndex = 4;
 			this.btnSet.Text = "設定(&S)";
 			this.btnSet.Click += new System.EventHandler(this.btnSet_Click);
 			// 
+			// btnRemove
+			// 
+			this.btnRemove.Enabled = false;
+			this.btnRemove.Location = new System.Drawing.Point(12, 276);
+			this.btnRemove.Name = "btnRemove";
+			this.btnRemove.Size = new System.Drawing.Size(150, 24);
+			this.btnRemove.TabIndex = 5;
+			this.btnRemove.Text = "管理から外す(&R)";
+			this.btnRemove.Click += new System.EventHandler(this.btnRemove_Click);
+			// 
+			// splRight
+			// 
+			this.splRight.Dock = System.Windows.Forms.DockStyle.Right;
+			this.splRight.Location = new System.Drawing.Point(336, 0);
+			this.splRight.Name = "splRight";
+			this.splRight.Size = new System.Drawing.Size(4, 352);
+			this.splRight.TabIndex = 3;
+			this.splRight.TabStop = false;
+			// 
+			// pnlDomain
+			// 
+			this.pnlDomain.Controls.Add(this.tvwDomain);
+			this.pnlDomain.Controls.Add(this.pnlDomainButton);
+			this.pnlDomain.Controls.Add(this.lblDomain);
+			this.pnlDomain.Dock = System.Windows.Forms.DockStyle.Right;
+			this.pnlDomain.Location = new System.Drawing.Point(340, 0);
+			this.pnlDomain.Name = "pnlDomain";
+			this.pnlDomain.Size = new System.Drawing.Size(180, 352);
+			this.pnlDomain.TabIndex = 4;
+			// 
+			// lblDomain
+			// 
+			this.lblDomain.Dock = System.Windows.Forms.DockStyle.Top;
+			this.lblDomain.Name = "lblDomain";
+			this.lblDomain.Size = new System.Drawing.Size(180, 20);
+			this.lblDomain.TabIndex = 0;
+			this.lblDomain.Text = "ドメインのグループ(&D)：";
+			// 
+			// tvwDomain
+			// 
+			this.tvwDomain.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.tvwDomain.HideSelection = false;
+			this.tvwDomain.Name = "tvwDomain";
+			this.tvwDomain.TabIndex = 1;
+			// 
+			// pnlDomainButton
+			// 
+			this.pnlDomainButton.Controls.Add(this.btnAddChild);
+			this.pnlDomainButton.Controls.Add(this.btnAddTop);
+			this.pnlDomainButton.Dock = System.Windows.Forms.DockStyle.Bottom;
+			this.pnlDomainButton.Name = "pnlDomainButton";
+			this.pnlDomainButton.Size = new System.Drawing.Size(180, 64);
+			this.pnlDomainButton.TabIndex = 2;
+			// 
+			// btnAddTop
+			// 
+			this.btnAddTop.Location = new System.Drawing.Point(4, 4);
+			this.btnAddTop.Name = "btnAddTop";
+			this.btnAddTop.Size = new System.Drawing.Size(172, 24);
+			this.btnAddTop.TabIndex = 0;
+			this.btnAddTop.Text = "最上位グループに追加(&T)";
+			this.btnAddTop.Click += new System.EventHandler(this.btnAddTop_Click);
+			// 
+			// btnAddChild
+			// 
+			this.btnAddChild.Enabled = false;
+			this.btnAddChild.Location = new System.Drawing.Point(4, 34);
+			this.btnAddChild.Name = "btnAddChild";
+			this.btnAddChild.Size = new System.Drawing.Size(172, 24);
+			this.btnAddChild.TabIndex = 1;
+			this.btnAddChild.Text = "選択グループの下に追加(&A)";
+			this.btnAddChild.Click += new System.EventHandler(this.btnAddChild_Click);
+			// 
 			// CtlSubManageBulid
 			// 
 			this.Controls.Add(this.pnlSet);
+			this.Controls.Add(this.splRight);
+			this.Controls.Add(this.pnlDomain);
 			this.Controls.Add(this.splMid);
 			this.Controls.Add(this.cGroupTree);
 			this.Name = "CtlSubManageBulid";
 			this.Size = new System.Drawing.Size(520, 352);
 			this.Load += new System.EventHandler(this.CtlSubManageBulid_Load);
+			this.pnlDomainButton.ResumeLayout(false);
+			this.pnlDomain.ResumeLayout(false);
 			this.pnlSet.ResumeLayout(false);
 			this.ResumeLayout(false);
 
@@ -155,6 +253,18 @@ namespace TORTELIO.PrintBarrier
 				}
 			}
 
+			FillGroupTree();
+			FillDomainTree();
+		}
+
+		/// <summary>
+		/// 管理グループのツリーを作り直す（選択は解除される）
+		/// </summary>
+		private void FillGroupTree()
+		{
+			nodSelect = new STRUCT_GROUP_TREE();
+			lblGroupName.Text = "";
+			btnSet.Enabled = btnRemove.Enabled = btnAddChild.Enabled = false;
 			OdbcCommand cmd = new OdbcCommand();
 			cmd.Connection = CAccessDB.connection;
 			try
@@ -167,6 +277,41 @@ namespace TORTELIO.PrintBarrier
 			}
 		}
 
+		/// <summary>
+		/// ドメインから取得したグループのツリー（最上位はドメイン名、Tag は T_DM_Group.ID）
+		/// </summary>
+		private void FillDomainTree()
+		{
+			tvwDomain.BeginUpdate();
+			tvwDomain.Nodes.Clear();
+			DataSet ds = CAccessDB.Fill("SELECT ID, GroupName, Parent, AD FROM T_DM_Group ORDER BY AD, GroupName");
+			if (ds != null)
+			{
+				Hashtable htNode = new Hashtable();
+				foreach (DataRow dr in ds.Tables[0].Rows)
+				{
+					TreeNode node = new TreeNode(dr["GroupName"].ToString());
+					node.Tag = Convert.ToInt32(dr["ID"]);
+					htNode[node.Tag] = node;
+				}
+				foreach (DataRow dr in ds.Tables[0].Rows)
+				{
+					TreeNode parent = (TreeNode)htNode[Convert.ToInt32(dr["Parent"])];
+					if (parent == null)
+					{
+						string strAD = dr["AD"].ToString();
+						foreach (TreeNode root in tvwDomain.Nodes)
+						{
+							if (root.Text == strAD) parent = root;
+						}
+						if (parent == null) parent = tvwDomain.Nodes.Add(strAD);
+					}
+					parent.Nodes.Add((TreeNode)htNode[Convert.ToInt32(dr["ID"])]);
+				}
+			}
+			tvwDomain.EndUpdate();
+		}
+
 		private void cGroupTree_AfterSelectEventHandler(object sender, System.EventArgs e)
 		{
 			nodSelect = (STRUCT_GROUP_TREE)((TreeViewEventArgs)e).Node.Tag;
@@ -174,7 +319,117 @@ namespace TORTELIO.PrintBarrier
 			// 現在のサブマネージャーを選択する（未設定は「なし」）
 			int nIndex = lsbSubManager.Items.IndexOf(nodSelect.SubManager);
 			lsbSubManager.SelectedIndex = (nIndex > 0) ? nIndex : 0;
-			btnSet.Enabled = true;
+			btnSet.Enabled = btnRemove.Enabled = btnAddChild.Enabled = true;
+		}
+
+		private void btnAddTop_Click(object sender, System.EventArgs e)
+		{
+			AddDomainGroup(0, "");
+		}
+
+		private void btnAddChild_Click(object sender, System.EventArgs e)
+		{
+			if (nodSelect.ReportID != null)
+				AddDomainGroup(nodSelect.ID, nodSelect.ReportID);
+		}
+
+		/// <summary>
+		/// 選択したドメインのグループを下位グループとアカウントごと nParentID の下（0 は最上位）に取り込む
+		/// </summary>
+		private void AddDomainGroup(int nParentID, string strParentReportID)
+		{
+			TreeNode node = tvwDomain.SelectedNode;
+			if (node == null || node.Tag == null)
+				return;
+			if (CAccessReg.CReadRegADLock() != 0L)
+			{
+				MessageBox.Show(this, Common.GetResourceString("MES_WARN_AD_LODING"), Common.GetResourceString("ERROR_MESSAGE_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				return;
+			}
+			TreeNode root = node;
+			while (root.Parent != null) root = root.Parent;
+
+			try
+			{
+				CAccessDB.BeginTransaction();
+				// 取得処理などで増えた T_Group の ID を読み直す
+				CUserInfo.m_MaxGroupID = 0;
+				AddGroupTree(node, nParentID, strParentReportID, root.Text);
+				CAccessDB.Commit();
+			}
+			catch (Exception ex)
+			{
+				CAccessDB.Rollback();
+				CAccessDB.myTransaction = null;
+				MessageBox.Show(this, ex.Message + Common.GetResourceString("MES_DBCONN_ASKDEVELOPER"), Common.GetResourceString("ERROR_MESSAGE_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+			FillGroupTree();
+		}
+
+		private void AddGroupTree(TreeNode node, int nParentID, string strParentReportID, string strAD)
+		{
+			int nDMGroupID = (int)node.Tag;
+			OdbcCommand cmd;
+			// 取り込み済みのグループはそのまま（下位グループだけを見る）
+			int nGroupID = CUserInfo.FindInGroupRelation(nDMGroupID, strAD);
+			if (nGroupID <= 0)
+			{
+				// 兄弟グループの最大レポートＩＤの次（兄弟がない場合は親のレポートＩＤ + 000001）
+				cmd = new OdbcCommand("SELECT MAX(ReportID) FROM T_Group WHERE Type = 2 AND Parent = ?", CAccessDB.connection, CAccessDB.myTransaction);
+				cmd.Parameters.Add("@Parent", OdbcType.Int).Value = nParentID;
+				object objMax = cmd.ExecuteScalar();
+				string strMax = (objMax == null || objMax is DBNull) ? strParentReportID + "000000" : objMax.ToString().Trim();
+				CUserInfo.AddGroup(nParentID, nDMGroupID, strAD, node.Text, strMax.Substring(0, strMax.Length - CGroupConfig.MAXBIT)
+					+ (int.Parse(strMax.Substring(strMax.Length - CGroupConfig.MAXBIT)) + 1).ToString().PadLeft(CGroupConfig.MAXBIT, '0'));
+				nGroupID = CUserInfo.FindInGroupRelation(nDMGroupID, strAD);
+
+				cmd = new OdbcCommand("SELECT Account, Domain, Name FROM T_DM_Account WHERE GroupID = ?", CAccessDB.connection, CAccessDB.myTransaction);
+				cmd.Parameters.Add("@GroupID", OdbcType.Int).Value = nDMGroupID;
+				DataTable dtAccount = new DataTable();
+				new OdbcDataAdapter(cmd).Fill(dtAccount);
+				foreach (DataRow dr in dtAccount.Rows)
+				{
+					CUserInfo.AddAccount(nGroupID, dr["Account"].ToString(), dr["Domain"].ToString(), dr["Name"].ToString());
+				}
+			}
+			// 同名グループを戻した場合、取り込み済みの場合はそのレポートＩＤのまま
+			cmd = new OdbcCommand("SELECT ReportID FROM T_Group WHERE ID = ?", CAccessDB.connection, CAccessDB.myTransaction);
+			cmd.Parameters.Add("@ID", OdbcType.Int).Value = nGroupID;
+			string strReportID = cmd.ExecuteScalar().ToString().Trim();
+
+			foreach (TreeNode child in node.Nodes)
+			{
+				AddGroupTree(child, nGroupID, strReportID, strAD);
+			}
+		}
+
+		/// <summary>
+		/// 選択グループと下位グループを管理から外す（アカウントと設定も削除、印刷実績のあるグループは削除フラグ）
+		/// </summary>
+		private void btnRemove_Click(object sender, System.EventArgs e)
+		{
+			if (nodSelect.ReportID == null)
+				return;
+			if (CAccessReg.CReadRegADLock() != 0L)
+			{
+				MessageBox.Show(this, Common.GetResourceString("MES_WARN_AD_LODING"), Common.GetResourceString("ERROR_MESSAGE_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				return;
+			}
+			if (MessageBox.Show(this, Common.GetResourceString("MES_SUBMNG_GROUP_REMOVE"), Common.GetResourceString("ERROR_MESSAGE_TITLE"), MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) != DialogResult.OK)
+				return;
+			try
+			{
+				CAccessDB.BeginTransaction();
+				CUserInfo.DeleteAllDBFromReportID(nodSelect.ReportID);
+				CAccessDB.Commit();
+			}
+			catch (Exception ex)
+			{
+				CAccessDB.Rollback();
+				CAccessDB.myTransaction = null;
+				MessageBox.Show(this, ex.Message + Common.GetResourceString("MES_DBCONN_ASKDEVELOPER"), Common.GetResourceString("ERROR_MESSAGE_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+			FillGroupTree();
 		}
 
 		private void btnSet_Click(object sender, System.EventArgs e)

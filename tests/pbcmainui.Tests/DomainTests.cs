@@ -136,12 +136,11 @@ namespace pbcmainui.Tests
 			ResetDirectory();
 			SetRow(0, AD, "127.0.0.1", "Administrator", "Passw0rd");
 			GetUsers();
-			// Map OU=Sales to a managed group (as the group-mapping job would, with CUserInfo's helper).
-			int salesDM = Int("SELECT ID FROM T_DM_Group WHERE GroupName = 'Sales'");
-			string top = (Int("SELECT ISNULL(MAX(CAST(ReportID AS int)), 0) FROM T_Group WHERE Type = 2 AND LEN(ReportID) = 6") + 1).ToString("000000");
-			CUserInfo.m_MaxGroupID = 0;
-			CUserInfo.AddGroup(0, salesDM, AD, "Sales", top);
+			// View 3 takes OU=Sales (with OU=Tokyo) into the managed tree.
+			string top = NextTop();
+			TakeIn(Build(), "Sales", null);
 			int sales = Int("SELECT ID FROM T_Group WHERE GroupName = 'Sales' AND AD = 'EXAMPLE'");
+			int tokyo = Int("SELECT ID FROM T_Group WHERE GroupName = 'Tokyo' AND AD = 'EXAMPLE'");
 
 			LdapModify(
 				"dn: CN=Taro Yamada,OU=Sales,DC=example,DC=local\nchangetype: modify\nreplace: department\ndepartment: Marketing\n",
@@ -154,18 +153,42 @@ namespace pbcmainui.Tests
 			Assert.Equal("ユーザー情報転送は完了しました。", Cell(0, 4));
 			// New OU under a mapped group: its own group, next ReportID under the parent, relation row.
 			DataRow osaka = TestDb.Query("SELECT ID, Parent, Type, ReportID FROM T_Group WHERE GroupName = 'Osaka'").Rows.Cast<DataRow>().Single();
-			Assert.Equal(new object[] { sales, 2, top + "000001" }, new object[] { Convert.ToInt32(osaka["Parent"]), Convert.ToInt32(osaka["Type"]), osaka["ReportID"].ToString().Trim() });
+			Assert.Equal(new object[] { sales, 2, top + "000002" }, new object[] { Convert.ToInt32(osaka["Parent"]), Convert.ToInt32(osaka["Type"]), osaka["ReportID"].ToString().Trim() });
 			Assert.Equal(Convert.ToInt32(osaka["ID"]), Int("SELECT r.New_ID FROM T_Group_Relation r JOIN T_DM_Group d ON r.ID = d.ID WHERE d.GroupName = 'Osaka'"));
 			// Changed, moved and new users reach T_Account under the mapped groups; the deleted one goes.
-			Assert.Equal(new[] { "itanaka|" + sales + "|Develop", "sito|" + osaka["ID"] + "|", "tyamada|" + sales + "|Marketing" },
+			Assert.Equal(new[] { "itanaka|" + sales + "|Develop", "jsuzuki|" + tokyo + "|", "sito|" + osaka["ID"] + "|", "tyamada|" + sales + "|Marketing" },
 				Column("SELECT Account + '|' + CAST(GroupID AS varchar) + '|' + ISNULL(PostName,'') FROM T_Account WHERE Domain = 'example.local' ORDER BY Account"));
-			Assert.Equal(new[] { "itanaka|3", "jsuzuki|4", "sito|1", "tyamada|3" },
+			Assert.Equal(new[] { "itanaka|3", "jsuzuki|3", "sito|1", "tyamada|3" },
 				Column("SELECT Account + '|' + CAST(Flag_Do AS varchar) FROM T_DM_Account ORDER BY Account"));
 
 			// Deleting the domain server row removes its groups (prdDeleteGroup) and directory tables.
 			Assert.True((bool)Call(grid, "DeleteDB", 0));
 			Assert.Equal(0, TestDb.Query("SELECT ID FROM T_Group WHERE AD = 'EXAMPLE'").Rows.Count);
 			Assert.Equal(0, TestDb.Query("SELECT ID FROM T_DM_Group").Rows.Count + TestDb.Query("SELECT ID FROM T_Group_Relation").Rows.Count + TestDb.Query("SELECT Name FROM T_DomainServerInfo").Rows.Count);
+		}
+
+		[Fact]
+		public void SubManageBuild_TakesDomainGroupsIn_OnceEach_AndRemovesThem()
+		{
+			ResetDirectory();
+			SetRow(0, AD, "127.0.0.1", "Administrator", "Passw0rd");
+			GetUsers();
+			string top = NextTop();
+			CtlSubManageBulid view = Build();
+			TakeIn(view, "Sales", null);
+			TakeIn(view, "Develop", "Sales");
+			TakeIn(view, "Sales", null);
+
+			Assert.Equal(new[] { "Sales|0|" + top, "Tokyo|Sales|" + top + "000001", "Develop|Sales|" + top + "000002" },
+				Column("SELECT g.GroupName + '|' + ISNULL(p.GroupName, '0') + '|' + g.ReportID FROM T_Group g LEFT JOIN T_Group p ON g.Parent = p.ID WHERE g.AD = 'EXAMPLE' ORDER BY g.ReportID"));
+			Assert.Equal(3, Int("SELECT COUNT(*) FROM T_Group_Relation r JOIN T_Group g ON r.New_ID = g.ID JOIN T_DM_Group d ON r.ID = d.ID AND d.GroupName = g.GroupName"));
+			Assert.Equal(new[] { "hsato|Sales", "itanaka|Develop", "jsuzuki|Tokyo", "tyamada|Sales" },
+				Column("SELECT a.Account + '|' + g.GroupName FROM T_Account a JOIN T_Group g ON a.GroupID = g.ID WHERE a.Domain = 'example.local' ORDER BY a.Account"));
+
+			Call(view, "cGroupTree_AfterSelectEventHandler", view, new TreeViewEventArgs(Node(view.cGroupTree.tvwGroup.Nodes, "Sales")));
+			Call(view, "btnRemove_Click", view, EventArgs.Empty);
+			Assert.Equal(new[] { Common.GetResourceString("MES_SUBMNG_GROUP_REMOVE") }, dialogs.Texts);
+			Assert.Equal(0, Int("SELECT COUNT(*) FROM T_Group WHERE AD = 'EXAMPLE'") + Int("SELECT COUNT(*) FROM T_Group_Relation") + Int("SELECT COUNT(*) FROM T_Account WHERE Domain = 'example.local'"));
 		}
 
 		[Fact]
@@ -199,6 +222,43 @@ namespace pbcmainui.Tests
 		{
 			Field<DataGrid>(grid, "grdDomainServer").CurrentCell = new DataGridCell(0, 0);
 			Call(grid, "mnuGetUserInfo_Click", grid, EventArgs.Empty);
+		}
+
+		static string NextTop()
+		{
+			return (Int("SELECT ISNULL(MAX(CAST(ReportID AS int)), 0) FROM T_Group WHERE Type = 2 AND LEN(ReportID) = 6") + 1).ToString("000000");
+		}
+
+		CtlSubManageBulid Build()
+		{
+			CtlSubManageBulid view = new CtlSubManageBulid();
+			main.Controls.Add(view);
+			Call(view, "CtlSubManageBulid_Load", view, EventArgs.Empty);
+			return view;
+		}
+
+		// Selects the directory group (and the managed group to add under, null = top level) and adds it.
+		static void TakeIn(CtlSubManageBulid view, string group, string under)
+		{
+			view.tvwDomain.SelectedNode = Node(view.tvwDomain.Nodes, group);
+			if (under == null)
+				Call(view, "btnAddTop_Click", view, EventArgs.Empty);
+			else
+			{
+				Call(view, "cGroupTree_AfterSelectEventHandler", view, new TreeViewEventArgs(Node(view.cGroupTree.tvwGroup.Nodes, under)));
+				Call(view, "btnAddChild_Click", view, EventArgs.Empty);
+			}
+		}
+
+		static TreeNode Node(TreeNodeCollection nodes, string text)
+		{
+			foreach (TreeNode n in nodes)
+			{
+				TreeNode found = n.Text == text ? n : Node(n.Nodes, text);
+				if (found != null)
+					return found;
+			}
+			return null;
 		}
 
 		string Cell(int row, int col)
