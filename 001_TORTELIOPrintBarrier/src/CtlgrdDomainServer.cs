@@ -285,6 +285,7 @@ namespace TORTELIO.PrintBarrier
 			tableStyle.RowHeadersVisible = false;
 			tableStyle.RowHeaderWidth = 0;
 			tableStyle.AllowSorting = false;
+			this.columnStyleIP.IsIPAddress = true;
 			tableStyle.GridColumnStyles.AddRange(new System.Windows.Forms.DataGridColumnStyle[] {
 																									 this.columnStyleServer,
 																									 this.columnStyleIP,
@@ -309,7 +310,6 @@ namespace TORTELIO.PrintBarrier
 			this.columnStyleIP.FormatInfo = null;
 			this.columnStyleIP.HeaderText = "IPアドレス";
 			this.columnStyleIP.MappingName = "IP";
-			this.columnStyleIP.IsIPAddress = true;
 			this.columnStyleIP.Width = 75;
 			this.columnStyleIP.CanEdit=false;
 
@@ -2169,6 +2169,8 @@ namespace TORTELIO.PrintBarrier
 				int y = rect.Y + 1;
 				WinAPI.SendMessage(grdDomainServer.Handle.ToInt32(), WinAPI.WM_LBUTTONDOWN, 
 					1, (y << 16) + x);
+				// Mono's DataGrid doesn't edit the current cell again on this mouse-down: start it.
+				grdDomainServer.BeginEdit(grdDomainServer.TableStyles[0].GridColumnStyles[grdDomainServer.CurrentCell.ColumnNumber], grdDomainServer.CurrentCell.RowNumber);
 			}
 		}
 

@@ -266,6 +266,7 @@ namespace TORTELIO.PrintBarrier
 			// The grid's own header sort stays off. Header clicks reach the MouseDown handler,
 			// which saves pending edits and then reloads in database order.
 			this.tableStyle.AllowSorting=false;
+			this.textColumnAddress.IsIPAddress=true;
 			// 列样式
 			this.tableStyle.GridColumnStyles.AddRange(new System.Windows.Forms.DataGridColumnStyle[] {
 																										  this.textColumnSubManager,
@@ -295,7 +296,6 @@ namespace TORTELIO.PrintBarrier
 			this.textColumnAddress.HeaderText = "IPアドレス";
 			this.textColumnAddress.MappingName = "address";
 			this.textColumnAddress.CanEdit=false;
-			this.textColumnAddress.IsIPAddress=true;
 			this.textColumnAddress.Width = 75;
 			this.textColumnSubManager1.Format = "";
 			this.textColumnSubManager1.FormatInfo = null;
@@ -1961,6 +1961,8 @@ namespace TORTELIO.PrintBarrier
 				ptY =rc.Y+1;
 				// WM_LBUTTONDOWN=513
 				WinAPI.SendMessage(grdSubManager.Handle.ToInt32() , (uint)WinAPI.WM_LBUTTONDOWN, 1,(ptY<<16)+ptX);
+				// Mono's DataGrid doesn't edit the current cell again on this mouse-down: start it.
+				grdSubManager.BeginEdit(te, grdSubManager.CurrentCell.RowNumber);
 			}
 		}
 		/// <summary>

@@ -804,6 +804,8 @@ namespace TORTELIO.PrintBarrier
 				int x = re.X + 1;
 				int lp = (re.Y + 1);
 				WinAPI.SendMessage(grdAdmin.Handle.ToInt32(), Constants.WM_LBUTTONDOWN, Constants.MK_LBUTTON, (lp << 16) + x);
+				// Mono's DataGrid doesn't edit the current cell again on this mouse-down: start it.
+				grdAdmin.BeginEdit(grdAdmin.TableStyles[0].GridColumnStyles[grdAdmin.CurrentCell.ColumnNumber], grdAdmin.CurrentCell.RowNumber);
 			}
 		}
 

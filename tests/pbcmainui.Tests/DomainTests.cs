@@ -78,6 +78,23 @@ namespace pbcmainui.Tests
 		}
 
 		[Fact]
+		public void DoEdit_OpensTheCellEditor_IpColumnToo()
+		{
+			main.Show();
+			DataGrid g = Field<DataGrid>(grid, "grdDomainServer");
+			foreach (int col in new[] { 0, 1 })
+			{
+				// The user's click on the cell, then the double-click/F2/typing that calls DoEdit.
+				System.Drawing.Rectangle r = g.GetCellBounds(0, col);
+				WinAPI.SendMessage(g.Handle.ToInt32(), WinAPI.WM_LBUTTONDOWN, 1, ((r.Y + 2) << 16) + r.X + 2);
+				WinAPI.SendMessage(g.Handle.ToInt32(), 0x202, 0, ((r.Y + 2) << 16) + r.X + 2);
+				Call(grid, "DoEdit");
+				TextBox box = ((TORTELIO.PrintBarrier.GridStyle.TextColumnStyle)g.TableStyles[0].GridColumnStyles[col]).TextBox;
+				Assert.True(box.Visible && box.Parent == g, "column " + col);
+			}
+		}
+
+		[Fact]
 		public void CsvImportExport_RoundTrips()
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "pbc-domain-csv");

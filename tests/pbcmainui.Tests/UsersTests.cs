@@ -311,6 +311,13 @@ namespace pbcmainui.Tests
 			var dt = UserUi.Get<DataTable>(ctl, "dt");
 			UserUi.Pump(() => dt.Rows.Count > 0);
 			int row = dt.Rows.Cast<DataRow>().ToList().FindIndex(r => r[0].ToString() == "");
+			// double-click/F2/typing opens the cell's editor, the IP column's too
+			var grd = UserUi.Get<DataGrid>(ctl, "grdSubManager");
+			grd.CurrentCell = new DataGridCell(row, 2);
+			UserUi.Call(ctl, "DoEdit");
+			var box = ((TORTELIO.PrintBarrier.GridStyle.TextColumnStyle)grd.TableStyles[0].GridColumnStyles[2]).TextBox;
+			Assert.True(box.Visible && box.Parent == grd);
+			grd.EndEdit(grd.TableStyles[0].GridColumnStyles[2], row, true);
 			// a name already used is refused; a new row is inserted
 			Assert.NotEmpty(EditSubManager(ctl, row, "SM_T1", "pc3", "127.0.0.3"));
 			Assert.Equal(0, UserData.One("SELECT COUNT(*) FROM T_SubManager WHERE ComputerName = 'pc3'"));
