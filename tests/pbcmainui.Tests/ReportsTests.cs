@@ -61,7 +61,12 @@ namespace pbcmainui.Tests
 		public static FrmMain Main()
 		{
 			TestDb.Connect();
-			if (main == null || main.IsDisposed) { main = new FrmMain(); main.Show(); Application.DoEvents(); }
+			if (main == null || main.IsDisposed)
+			{
+				main = new FrmMain(); main.Show();
+				// the start view (domain servers) fills its grid on its timer's first tick; leaving it before that fails
+				UserUi.Pump(() => !(main.Controls[0] is CtlgrdDomainServer) || !UserUi.Get<bool>(main.Controls[0], "isFirstRun"));
+			}
 			return main;
 		}
 	}
