@@ -299,12 +299,10 @@ namespace TORTELIO.PrintBarrier
 					TreeNode parent = (TreeNode)htNode[Convert.ToInt32(dr["Parent"])];
 					if (parent == null)
 					{
+						// 最上位のグループはドメイン名のノードの下（ドメイン名で引く）
 						string strAD = dr["AD"].ToString();
-						foreach (TreeNode root in tvwDomain.Nodes)
-						{
-							if (root.Text == strAD) parent = root;
-						}
-						if (parent == null) parent = tvwDomain.Nodes.Add(strAD);
+						parent = (TreeNode)htNode[strAD];
+						if (parent == null) htNode[strAD] = parent = tvwDomain.Nodes.Add(strAD);
 					}
 					parent.Nodes.Add((TreeNode)htNode[Convert.ToInt32(dr["ID"])]);
 				}
@@ -341,29 +339,17 @@ namespace TORTELIO.PrintBarrier
 			TreeNode node = tvwDomain.SelectedNode;
 			if (node == null || node.Tag == null)
 				return;
-			if (CAccessReg.CReadRegADLock() != 0L)
-			{
-				MessageBox.Show(this, Common.GetResourceString("MES_WARN_AD_LODING"), Common.GetResourceString("ERROR_MESSAGE_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+			if (IsADLoading())
 				return;
-			}
 			TreeNode root = node;
 			while (root.Parent != null) root = root.Parent;
 
-			try
+			UpdateInTransaction(delegate
 			{
-				CAccessDB.BeginTransaction();
 				// 取得処理などで増えた T_Group の ID を読み直す
 				CUserInfo.m_MaxGroupID = 0;
 				AddGroupTree(node, nParentID, strParentReportID, root.Text);
-				CAccessDB.Commit();
-			}
-			catch (Exception ex)
-			{
-				CAccessDB.Rollback();
-				CAccessDB.myTransaction = null;
-				MessageBox.Show(this, ex.Message + Common.GetResourceString("MES_DBCONN_ASKDEVELOPER"), Common.GetResourceString("ERROR_MESSAGE_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Error);
-			}
-			FillGroupTree();
+			});
 		}
 
 		private void AddGroupTree(TreeNode node, int nParentID, string strParentReportID, string strAD)
@@ -410,17 +396,34 @@ namespace TORTELIO.PrintBarrier
 		{
 			if (nodSelect.ReportID == null)
 				return;
-			if (CAccessReg.CReadRegADLock() != 0L)
-			{
-				MessageBox.Show(this, Common.GetResourceString("MES_WARN_AD_LODING"), Common.GetResourceString("ERROR_MESSAGE_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+			if (IsADLoading())
 				return;
-			}
 			if (MessageBox.Show(this, Common.GetResourceString("MES_SUBMNG_GROUP_REMOVE"), Common.GetResourceString("ERROR_MESSAGE_TITLE"), MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) != DialogResult.OK)
 				return;
+			string strReportID = nodSelect.ReportID;
+			UpdateInTransaction(delegate { CUserInfo.DeleteAllDBFromReportID(strReportID); });
+		}
+
+		/// <summary>
+		/// ユーザー情報の取得中はそれを知らせて true を返す
+		/// </summary>
+		private bool IsADLoading()
+		{
+			if (CAccessReg.CReadRegADLock() == 0L)
+				return false;
+			MessageBox.Show(this, Common.GetResourceString("MES_WARN_AD_LODING"), Common.GetResourceString("ERROR_MESSAGE_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+			return true;
+		}
+
+		/// <summary>
+		/// work を一つのトランザクションで行い（失敗はロールバックして知らせる）、管理グループのツリーを作り直す
+		/// </summary>
+		private void UpdateInTransaction(MethodInvoker work)
+		{
 			try
 			{
 				CAccessDB.BeginTransaction();
-				CUserInfo.DeleteAllDBFromReportID(nodSelect.ReportID);
+				work();
 				CAccessDB.Commit();
 			}
 			catch (Exception ex)
@@ -436,11 +439,8 @@ namespace TORTELIO.PrintBarrier
 		{
 			if (nodSelect.ReportID == null || lsbSubManager.SelectedIndex < 0)
 				return;
-			if (CAccessReg.CReadRegADLock() != 0L)
-			{
-				MessageBox.Show(this, Common.GetResourceString("MES_WARN_AD_LODING"), Common.GetResourceString("ERROR_MESSAGE_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+			if (IsADLoading())
 				return;
-			}
 
 			// 選択グループと下位グループのサブマネージャーを設定する（「なし」は空文字）
 			OdbcCommand cmd = new OdbcCommand("UPDATE T_Group SET SubManager = ? WHERE ReportID LIKE ?", CAccessDB.connection);
