@@ -181,9 +181,11 @@ namespace TORTELIO.PrintBarrier
 
 		/// <summary>
 		/// val must stay within 0 to 30, the bar's Maximum, or ProgressBar throws.
+		/// Th_ExportUserInfo's thread calls the setters; each sets its control on the form's own thread.
 		/// </summary>
 		public void setProcess( int val )
 		{
+			if( InvokeRequired ) { Invoke( new MethodInvoker( () => setProcess( val ) ) ); return; }
 			pgbInfo.Value = val;
 		}
 
@@ -194,21 +196,25 @@ namespace TORTELIO.PrintBarrier
 
 		public void setProcInfo( string info )
 		{
+			if( InvokeRequired ) { Invoke( new MethodInvoker( () => setProcInfo( info ) ) ); return; }
 			lblInfo.Text = info;
 		}
 
 		public void setFileName( string info )
 		{
+			if( InvokeRequired ) { Invoke( new MethodInvoker( () => setFileName( info ) ) ); return; }
 			txtFile.Text = info;
 		}
 
 		public void setFolder( string info )
 		{
+			if( InvokeRequired ) { Invoke( new MethodInvoker( () => setFolder( info ) ) ); return; }
 			txtFolder.Text = info;
 		}
 
 		public void setBtnText( string info )
 		{
+			if( InvokeRequired ) { Invoke( new MethodInvoker( () => setBtnText( info ) ) ); return; }
 			btnCancel.Text = info;
 		}
 	}

@@ -51,6 +51,10 @@ namespace TORTELIO.PrintBarrier
         /// </summary>
         private bool OnCreateStatusChg(int nStep, bool bSuccess)
         {
+            // The dialog's bar is painted on the dialog's own thread, so it is set there (set from
+            // the worker, Mono's paint of the bar races with it and can fail).
+            if (this.process.InvokeRequired)
+                return (bool)this.process.Invoke(new DelegateOnCreateStatusChg(this.OnCreateStatusChg), new object[] { nStep, bSuccess });
             bool bStop = this.m_EventStop.WaitOne(0, true) || !bSuccess;
             if (this.m_nMaxStep == 0)
             {
