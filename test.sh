@@ -10,6 +10,7 @@ bash stubs/smtp/start.sh
 nuget=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 cp "$nuget"/xunit.runner.console/2.9.3/tools/net48/* bin/
 export MONO_IOMAP=all
+export FONTCONFIG_FILE="$PWD/stubs/fonts/fonts.conf"  # the Windows fonts the forms name, as IPAGothic
 export SystemRoot=/tmp/pbcsrv  # %SystemRoot%\TEMP: the server stand-in's /tmp/pbcsrv/TEMP
 export MONO_REGISTRY_PATH="${MONO_REGISTRY_PATH:-$(mktemp -d)}"
 rc=0
