@@ -233,6 +233,8 @@ namespace TORTELIO.PrintBarrier
 
 			// データテーブル表示
 			this.ShowTable();
+			//Monoのグリッドは結んだ後のスタイルと行を表示しないため、行を入れてから結び直す
+			this.grdLogColHis.DataSource = null; this.grdLogColHis.DataSource = dt;
 
 			//ステータスバーを反す
 			frmMain.SetStatusBar(Common.GetResourceString("IDS_LOGSCHHIS_LOG_COLHIS"));
@@ -260,6 +262,8 @@ namespace TORTELIO.PrintBarrier
 					DataRow dataRaw = this.dt.NewRow();
 					dataRaw[0] = "";
 					this.dt.Rows.Add(dataRaw);
+					//Monoのグリッドは消去後の行を持たないため、結び直す
+					this.grdLogColHis.DataSource = null; this.grdLogColHis.DataSource = dt;
 				}
 				catch(Exception ex)
 				{

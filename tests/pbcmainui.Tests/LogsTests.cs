@@ -197,10 +197,12 @@ namespace pbcmainui.Tests
 			Handler(ctl, "timLoad_Tick");
 			DataTable dt = F<DataTable>(ctl, "dt");
 			Assert.Equal(new object[] { "2026/05/01 SubA 収集", "2026/05/02 SubB 収集" }, dt.Rows.Cast<DataRow>().Select(r => r[0]));
+			Handler(ctl, "grdLogColHis_CurrentCellChanged");	// walks the grid's rows: the grid holds the table's rows
 
 			List<string> seen = Answer(DialogResult.OK, () => Handler(ctl, "menuItemDel_Click"));
 			Assert.Equal(new[] { Common.GetResourceString("MES_LOGCOL_DELHIS") }, seen);
 			Assert.Equal(new object[] { "" }, dt.Rows.Cast<DataRow>().Select(r => r[0]));
+			Handler(ctl, "grdLogColHis_CurrentCellChanged");
 			Assert.Equal(new object[] { "other" }, TestDb.Query("SELECT Content FROM T_History").Rows.Cast<DataRow>().Select(r => r[0]));
 		}
 
