@@ -1087,6 +1087,8 @@ namespace TORTELIO.PrintBarrier
     private void cmbName_SelectedIndexChanged(object sender, System.EventArgs e)
     {
       int nSelIndex=cmbName.SelectedIndex;
+      // Mono raises this with no selection (-1) when Items.RemoveAt removes the selected preset; Windows doesn't
+      if (nSelIndex < 0) return;
       // Index 1 ("none") clears all six texts and restores the default font.
       if (nSelIndex==1) //Default
       {

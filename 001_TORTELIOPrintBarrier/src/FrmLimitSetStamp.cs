@@ -1455,6 +1455,8 @@ namespace TORTELIO.PrintBarrier
 		private void cmbName_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			int nIndex = this.cmbName.SelectedIndex;
+			// Mono raises this with no selection (-1) when Items.RemoveAt removes the selected preset; Windows doesn't
+			if (nIndex < 0) return;
 
 			// "none" resets every field to the form defaults: empty text, 30 degrees, centre, 70
 			// percent transparency, the resource default font at 48 points, regular style, and

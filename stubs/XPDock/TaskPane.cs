@@ -93,6 +93,12 @@ namespace XPDock
 		public ContentAlignment ImageAlign { get { return imageAlign; } set { imageAlign = value; Invalidate(); } }
 
 		protected override void OnTextChanged(EventArgs e) { base.OnTextChanged(e); Invalidate(); }
+
+		/// <summary>A view's Leave handler that runs Application.DoEvents (CtlManagerUser's tree) runs this item's
+		/// button-up, Click and the dialog it shows inside the button-down's focus change; Windows then takes no
+		/// mouse capture, as the button is up, while Mono would capture the mouse for the item and the next click
+		/// anywhere would run the item again.</summary>
+		protected override void OnMouseDown(MouseEventArgs e) { if (MouseButtons == MouseButtons.None) Capture = false; base.OnMouseDown(e); }
 		protected override void OnEnabledChanged(EventArgs e) { base.OnEnabledChanged(e); Invalidate(); }
 
 		protected override void OnPaint(PaintEventArgs e)
