@@ -139,7 +139,7 @@ CREATE TABLE [dbo].[T_Group] (
 	AD varchar(128) NULL,
 	SubManager varchar(128) NULL,
 	SubManagerBak varchar(128) NULL,
-	GroupID_Limit int NULL,
+	GroupID_Limit int NULL DEFAULT 0,
 	Flag_Del smallint NOT NULL DEFAULT 0
 );
 

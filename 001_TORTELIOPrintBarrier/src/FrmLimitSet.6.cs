@@ -344,6 +344,9 @@ namespace TORTELIO.PrintBarrier
 					}
 				
                     txtPrinter.Text = dr["DefaultPrinter"].ToString();
+                    // The printer's paper list is loaded before the stored size is chosen from it: a drop-down
+                    // list keeps no text that is not one of its items.
+                    txtPrinter_Leave(this, EventArgs.Empty);
                     cmbPapaerSize.Text = dr["PaperSize"].ToString();
                     // This throws on an empty or non-numeric PaperSum, and also when the value is
                     // outside nudNum's range. That lands in the catch below and the method returns
