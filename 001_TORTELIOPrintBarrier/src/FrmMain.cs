@@ -1122,6 +1122,8 @@ namespace TORTELIO.PrintBarrier
 					}
 				}
 			}
+			// FrmWzdCon signals success by disposing itself; Mono then leaves its owner disabled (Windows doesn't)
+			this.Enabled = true;
 			// When report data exists, its chart flag is cleared before the switch to the start
 			// screen, which disposes the report views.
 			if (bDataExist)
