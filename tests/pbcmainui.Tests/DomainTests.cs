@@ -201,6 +201,9 @@ namespace pbcmainui.Tests
 			Assert.Equal(3, Int("SELECT COUNT(*) FROM T_Group_Relation r JOIN T_Group g ON r.New_ID = g.ID JOIN T_DM_Group d ON r.ID = d.ID AND d.GroupName = g.GroupName"));
 			Assert.Equal(new[] { "hsato|Sales", "itanaka|Develop", "jsuzuki|Tokyo", "tyamada|Sales" },
 				Column("SELECT a.Account + '|' + g.GroupName FROM T_Account a JOIN T_Group g ON a.GroupID = g.ID WHERE a.Domain = 'example.local' ORDER BY a.Account"));
+			// what limits, resets and layout read: GroupID_Limit 0, layout and allowed-printer rows for each group and account
+			Assert.Equal(0, Int("SELECT COUNT(*) FROM T_Group g WHERE g.AD = 'EXAMPLE' AND (g.GroupID_Limit IS NULL OR NOT EXISTS (SELECT 1 FROM T_GroupRyoutSetting s WHERE s.GroupID = g.ID) OR NOT EXISTS (SELECT 1 FROM T_GroupAllowPrinter p WHERE p.GroupID = g.ID))"));
+			Assert.Equal(4, Int("SELECT COUNT(*) FROM T_Account a JOIN T_RyoutSetting s ON s.Account = a.Account AND s.GroupID = a.GroupID JOIN T_AllowPrinter p ON p.Account = a.Account AND p.GroupID = a.GroupID WHERE a.Domain = 'example.local'"));
 
 			Call(view, "cGroupTree_AfterSelectEventHandler", view, new TreeViewEventArgs(Node(view.cGroupTree.tvwGroup.Nodes, "Sales")));
 			Call(view, "btnRemove_Click", view, EventArgs.Empty);

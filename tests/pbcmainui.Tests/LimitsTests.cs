@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -125,6 +126,22 @@ namespace pbcmainui.Tests
 				UserUi.Post(f, "btnCancel_Click");
 			}));
 			Assert.Equal(new[] { "左ヘッダ", "右フッタ", "社外秘" }, shown);
+
+			// deleting a preset of each kind takes it from the list and the table; the dialog stays open
+			Action<Form> delete(string n) => f => { var c = C<ComboBox>(f, "cmbName"); c.SelectedIndex = c.Items.IndexOf(n); UserUi.Post(f, "btnDelete_Click"); };
+			var left = new List<object>();
+			Action<Form> keep = f => { left.AddRange(C<ComboBox>(f, "cmbName").Items.Cast<object>()); UserUi.Post(f, "btnCancel_Click"); };
+			UserUi.Script(() => UserUi.Click(ctl, "mnuPopProperty_Click"),
+				(typeof(FrmLimitSet), f => UserUi.Post(f, "btnHead_Click")),
+				(typeof(FrmLimitSetHeadFoot), delete("T部署")),
+				(typeof(FrmLimitSetHeadFoot), keep),
+				(typeof(FrmLimitSet), f => UserUi.Post(f, "btnStamp_Click")),
+				(typeof(FrmLimitSetStamp), delete("T社外秘")),
+				(typeof(FrmLimitSetStamp), keep),
+				(typeof(FrmLimitSet), f => UserUi.Post(f, "btnCancel_Click")));
+			Assert.DoesNotContain("T部署", left);
+			Assert.DoesNotContain("T社外秘", left);
+			Assert.Equal(0, TestDb.Query("SELECT Head_Foot_Name FROM T_HeadFoot WHERE Head_Foot_Name = 'T部署'").Rows.Count + TestDb.Query("SELECT Stamp_Name FROM T_Stamp WHERE Stamp_Name = 'T社外秘'").Rows.Count);
 		}
 
 		[Fact]
@@ -160,6 +177,10 @@ namespace pbcmainui.Tests
 			Assert.Equal(new object[] { "Drv A" }, TestDb.Query("SELECT Printer FROM T_AllowPrinterSub WHERE Account = 'u2'").Rows.Cast<DataRow>().Select(r => r[0]));
 			var r2 = Row("SELECT * FROM T_RyoutSetting WHERE Account = 'u2'");
 			Assert.Equal(new object[] { 1, "OfficeJet 9000", "B5", 4, 3 }, new object[] { Convert.ToInt32(r2["Flag_Ryout_ExistOrNot"]), r2["DefaultPrinter"], r2["PaperSize"], Convert.ToInt32(r2["RyoutPaperSum"]), Convert.ToInt32(r2["PaperSum"]) });
+			string paper = null;
+			UserUi.Script(() => UserUi.Click(ctl, "mnuPopGridProperty_Click"),
+				(typeof(FrmLimitSet), f => { paper = C<ComboBox>(f, "cmbPapaerSize").Text; UserUi.Post(f, "btnCancel_Click"); }));
+			Assert.Equal("B5", paper);	// shown again on reopening
 		}
 
 		[Fact]

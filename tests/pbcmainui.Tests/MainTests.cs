@@ -51,6 +51,32 @@ namespace pbcmainui.Tests
 		}
 
 		[Fact]
+		public void ConnectFromTheMenu_ReconnectsAndLeavesTheMainWindowUsable()
+		{
+			TestDb.Connect();
+			FrmMain main = new FrmMain();
+			try
+			{
+				UserUi.Run(() => { main.Show(); Pump(); });
+				UserUi.Script(() => UserUi.Click(main, "mnuDBCreate_Click"), (typeof(FrmWzdCon), f =>
+				{
+					F<TextBox>(f, "txtServerName").Text = TestDb.Server;
+					F<TextBox>(f, "txtDBName").Text = TestDb.Name;
+					F<TextBox>(f, "txtUserID").Text = TestDb.User;
+					F<TextBox>(f, "txtPSW").Text = TestDb.Password;
+					UserUi.Post(f, "btnOK_Click");
+				}));
+				Assert.True(main.Enabled);
+				Assert.IsType<CtlgrdDomainServer>(main.Controls[0]);
+			}
+			finally
+			{
+				UserUi.Close(main);
+				TestDb.Connect();
+			}
+		}
+
+		[Fact]
 		public void Login_AcceptsAnAdministrator_AndRefusesAWrongPassword()
 		{
 			TestDb.Exec("DELETE FROM T_Authority");
