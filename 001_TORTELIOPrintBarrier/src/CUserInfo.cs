@@ -423,10 +423,12 @@ namespace TORTELIO.PrintBarrier
 			// This passes the parent ID and the root ReportID. The parent's SubManager and
 			// GroupID_Limit are pushed down to every group under that ReportID prefix.
 			CUserInfo.SaveChildrenGroupSubManager(nParentGroupID, strRootReportID);
-			// The limit and page-trace rows of the group are always deleted and rewritten, even
-			// when an existing group was revived.
+			// The limit, page-trace, allowed-printer and layout rows of the group are always deleted
+			// and rewritten, even when an existing group was revived.
 			CUserInfo.SaveGroupLimit(nParentGroupID, nGroupID);
 			CUserInfo.SavePageGroupTrace(nParentGroupID, nGroupID);
+			CUserInfo.SaveGroupAllowPrinter(nParentGroupID, nGroupID);
+			CUserInfo.SaveGroupRyoutSetting(nParentGroupID, nGroupID);
 		}
 
 		/// <summary>
@@ -476,10 +478,12 @@ namespace TORTELIO.PrintBarrier
 				CAccessDB.NonQuery(strCmd);
 			}
 
-			// Limits and trace are rebuilt from nGroupID whether the account was revived or
-			// inserted.
+			// Limits, trace, layout and allowed printers are rebuilt from nGroupID whether the
+			// account was revived or inserted.
 			CUserInfo.SaveAccountLimit(nGroupID, strAccount, strDomain);
 			CUserInfo.SaveAccountTrace(nGroupID, strAccount, strDomain);
+			CUserInfo.SaveAccountRyoutSetting(nGroupID, strAccount, strDomain);
+			CUserInfo.SaveAccountAllowPrinter(nGroupID, strAccount, strDomain);
 		}
 
 		public static void AddDMAccount(int nDMGroupID, string strAccount, string strDomain, string strUserName, int nFlag_Do)

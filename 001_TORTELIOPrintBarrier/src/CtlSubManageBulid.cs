@@ -368,9 +368,6 @@ namespace TORTELIO.PrintBarrier
 				CUserInfo.AddGroup(nParentID, nDMGroupID, strAD, node.Text, strMax.Substring(0, strMax.Length - CGroupConfig.MAXBIT)
 					+ (int.Parse(strMax.Substring(strMax.Length - CGroupConfig.MAXBIT)) + 1).ToString().PadLeft(CGroupConfig.MAXBIT, '0'));
 				nGroupID = CUserInfo.FindInGroupRelation(nDMGroupID, strAD);
-				// ユーザー情報取得で作ったグループと同じく、プリンタ許可とプリンタ毎課金の設定を持たせる
-				CUserInfo.SaveGroupAllowPrinter(nParentID, nGroupID);
-				CUserInfo.SaveGroupRyoutSetting(nParentID, nGroupID);
 
 				cmd = new OdbcCommand("SELECT Account, Domain, Name FROM T_DM_Account WHERE GroupID = ?", CAccessDB.connection, CAccessDB.myTransaction);
 				cmd.Parameters.Add("@GroupID", OdbcType.Int).Value = nDMGroupID;
@@ -379,8 +376,6 @@ namespace TORTELIO.PrintBarrier
 				foreach (DataRow dr in dtAccount.Rows)
 				{
 					CUserInfo.AddAccount(nGroupID, dr["Account"].ToString(), dr["Domain"].ToString(), dr["Name"].ToString());
-					CUserInfo.SaveAccountRyoutSetting(nGroupID, dr["Account"].ToString(), dr["Domain"].ToString());
-					CUserInfo.SaveAccountAllowPrinter(nGroupID, dr["Account"].ToString(), dr["Domain"].ToString());
 				}
 			}
 			// 同名グループを戻した場合、取り込み済みの場合はそのレポートＩＤのまま
