@@ -1076,6 +1076,8 @@ namespace TORTELIO.PrintBarrier
 						+" WHERE T_Account.GroupID = "+GroupID+"  AND T_Account.Account = '"+Account.Trim().Replace("'","''").Trim()+"' AND T_Account.Domain = '"+SqlText(Domain)+"'" ;
 					int okkk=CAccessDB.NonQuery(sql);
 					this.grdUser[nSelectRow,nPrintpagesIndex] = "0";
+					//Monoのグリッドは書き換えたセルを描き直さないため、描き直させる
+					this.grdUser.Invalidate();
 				}
 
 				this.Cursor = Cursors.Arrow;

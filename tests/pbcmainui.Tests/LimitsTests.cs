@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -18,6 +19,19 @@ namespace pbcmainui.Tests
 		static T C<T>(Form f, string name) => UserUi.Get<T>(f, name);
 		static void Num(Form f, string name, int v) => C<NumericUpDown>(f, name).Value = v;
 		static DataRow Row(string sql) => TestDb.Query(sql).Rows[0];
+
+		/// <summary>The allowed-printer rows the grid draws with a ticked ログ収集 box (dark pixels in the cell).</summary>
+		static int TickedPrinters(Form f)
+		{
+			C<TabControl>(f, "tabLimit").SelectedIndex = 4;	// クライアント印刷, as the user opens it
+			var g = C<DataGrid>(f, "grdPrinter");
+			using (var bmp = new Bitmap(g.Width, g.Height))
+			{
+				g.DrawToBitmap(bmp, new Rectangle(Point.Empty, g.Size));
+				return Enumerable.Range(0, g.VisibleRowCount).Select(r => g.GetCellBounds(r, 1)).Count(b =>
+					Enumerable.Range(b.Left, b.Width).Any(x => Enumerable.Range(b.Top, b.Height).Any(y => bmp.GetPixel(x, y).GetBrightness() < 0.3)));
+			}
+		}
 
 		CtlManagerUser Open()
 		{
@@ -151,6 +165,7 @@ namespace pbcmainui.Tests
 			File.WriteAllText(Path.Combine(Application.StartupPath, "Printer.lst"), "Office1\tOfficeJet 9000\tA4,B5,Letter\n");
 			UserData.SelectRow(ctl, 5102, "u2");
 			object[] papers = null;
+			int ticked = -1;
 			UserUi.Script(() => UserUi.Click(ctl, "mnuPopGridProperty_Click"),
 				(typeof(FrmLimitSet), f =>
 				{
@@ -160,6 +175,7 @@ namespace pbcmainui.Tests
 						C<TextBox>(f, "txtPrintDriver").Text = "Drv A";
 						UserUi.Click(f, "btnAdd_Click");
 					}
+					ticked = TickedPrinters(f);
 					C<CheckBox>(f, "chkServer").Checked = true;
 					UserUi.Post(f, "btnSelLayoutPrinter_Click");
 				}),
@@ -177,10 +193,20 @@ namespace pbcmainui.Tests
 			Assert.Equal(new object[] { "Drv A" }, TestDb.Query("SELECT Printer FROM T_AllowPrinterSub WHERE Account = 'u2'").Rows.Cast<DataRow>().Select(r => r[0]));
 			var r2 = Row("SELECT * FROM T_RyoutSetting WHERE Account = 'u2'");
 			Assert.Equal(new object[] { 1, "OfficeJet 9000", "B5", 4, 3 }, new object[] { Convert.ToInt32(r2["Flag_Ryout_ExistOrNot"]), r2["DefaultPrinter"], r2["PaperSize"], Convert.ToInt32(r2["RyoutPaperSum"]), Convert.ToInt32(r2["PaperSum"]) });
+			Assert.Equal(1, ticked);	// shown at once, log collection on
 			string paper = null;
+			int left = -1;
 			UserUi.Script(() => UserUi.Click(ctl, "mnuPopGridProperty_Click"),
-				(typeof(FrmLimitSet), f => { paper = C<ComboBox>(f, "cmbPapaerSize").Text; UserUi.Post(f, "btnCancel_Click"); }));
+				(typeof(FrmLimitSet), f =>
+				{
+					paper = C<ComboBox>(f, "cmbPapaerSize").Text;
+					ticked = TickedPrinters(f);
+					UserUi.Post(f, () => { UserUi.Click(f, "btnDelete_Click"); left = C<DataGrid>(f, "grdPrinter").VisibleRowCount; UserUi.Click(f, "btnOk_Click"); });
+				}));
 			Assert.Equal("B5", paper);	// shown again on reopening
+			Assert.Equal(1, ticked);
+			Assert.Equal(0, left);
+			Assert.Equal(0, TestDb.Query("SELECT Printer FROM T_AllowPrinterSub WHERE Account = 'u2'").Rows.Count);
 		}
 
 		[Fact]

@@ -225,7 +225,12 @@ namespace pbcmainui.Tests
 			var ctl = CtlManagerUser.sticManagerUser;
 			int logAt = ServerLog().Length;
 			UserData.SelectRow(ctl, 5102, "u2");
+			bool redrawn = false;	// the row is drawn again once its 印刷実績 reads 0
+			InvalidateEventHandler seen = (s, e) => redrawn |= ctl.grdUser[ctl.grdUser.CurrentRowIndex, 3].ToString() == "0";
+			ctl.grdUser.Invalidated += seen;
 			var texts = UserUi.Run(() => UserUi.Click(ctl, "mnuPopGridReset_Click"));
+			ctl.grdUser.Invalidated -= seen;
+			Assert.True(redrawn);
 			Assert.Equal(UserUi.Res("MES_USRMNG_RESET_SUCCESS", "SM_T1"), texts.Last());
 			Assert.Equal(0, UserData.One("SELECT Pages_Clr + Pages_Mono FROM T_Account WHERE Account = 'u2'"));
 			Assert.Equal(7, UserData.One("SELECT Pages_Clr + Pages_Mono FROM T_Account WHERE Account = 'u1'"));
