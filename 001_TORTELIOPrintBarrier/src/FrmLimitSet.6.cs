@@ -509,10 +509,7 @@ namespace TORTELIO.PrintBarrier
                         //取得した情報を行データに登録
                         tPrintlist.Rows.Add(dr);
                     }
-					//Monoのグリッドは結んだ後の行を表示しないため、行を入れてから結び直す。
-					//またMonoのチェックボックス列は編集前の0行目を編集中として値のチェックなしに描くため、その編集を終えておく
-					grdPrinter.DataSource = null; grdPrinter.DataSource = tPrintlist;
-					grdPrinter.EndEdit(grdPrinter.TableStyles[0].GridColumnStyles[1], 0, true);
+					ShowPrinterRows();
 				}
 				return true;
 			}
@@ -576,6 +573,14 @@ namespace TORTELIO.PrintBarrier
 			dv.AllowDelete = false;
 			grdPrinter.DataSource = tPrintlist;
 		}		
+
+		//Monoのグリッドは結んだ後の行を表示しないため、行を入れてから結び直す。
+		//またMonoのチェックボックス列は編集前の0行目を編集中として値のチェックなしに描くため、その編集を終えておく(行がないと例外になる)
+		private void ShowPrinterRows()
+		{
+			grdPrinter.DataSource = null; grdPrinter.DataSource = tPrintlist;
+			grdPrinter.EndEdit(grdPrinter.TableStyles[0].GridColumnStyles[1], 0, true);
+		}
 
 		//スタンプ情報表示
 		private bool GetStampAndHeadFootInfo()
@@ -856,9 +861,7 @@ namespace TORTELIO.PrintBarrier
 					// A newly added driver starts with log collection on.
 					dr["ChkLog"] = true;
 					this.tPrintlist.Rows.Add(dr);
-					//Monoのグリッドは結んだ後の行を表示しないため結び直し、0行目のチェックボックスの編集を終えておく(GetRayoutInfo)
-					grdPrinter.DataSource = null; grdPrinter.DataSource = tPrintlist;
-					grdPrinter.EndEdit(grdPrinter.TableStyles[0].GridColumnStyles[1], 0, true);
+					ShowPrinterRows();
 				}
 				this.txtPrintDriver.Text = "";
 				this.txtPrintDriver.Focus();
