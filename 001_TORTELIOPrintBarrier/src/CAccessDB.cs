@@ -559,9 +559,9 @@ namespace TORTELIO.PrintBarrier
             string strMeg;
             try
             {
-                // myTransaction is not cleared here, so later commands still try to enlist in the
-                // finished transaction until Commit or BeginTransaction replaces it. A null
-                // transaction throws, and the generic catch returns quietly for that case.
+                // myTransaction is cleared after the rollback, so later commands run without a
+                // transaction again. A null transaction throws, and the generic catch returns
+                // quietly for that case.
                 CAccessDB.myTransaction.Rollback();		// ï¿½ï¿½ï¿½ï¿½ï¿½[ï¿½ï¿½
             }
             catch (System.Data.Odbc.OdbcException odbcex)
@@ -586,6 +586,7 @@ namespace TORTELIO.PrintBarrier
                     MessageBox.Show(strMeg + Common.GetResourceString("MES_DBCONN_ASKDEVELOPER"), Common.GetResourceString("ERROR_MESSAGE_TITLE"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                 }
             }
+            CAccessDB.myTransaction = null;
         }
 
         //-------------------------------------------------------------------
