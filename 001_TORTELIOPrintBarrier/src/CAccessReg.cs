@@ -32,8 +32,8 @@ namespace TORTELIO.PrintBarrier
 		private static string strADLock = "ADLoadLock";
 
 		/// <summary>
-		/// All values live under this HKLM key. Every read and write needs administrator rights on
-		/// the machine.
+		/// All values live under this HKLM key. Reads need only read access to it; every write
+		/// needs administrator rights on the machine.
 		/// </summary>
 		private static string strRegManagerKey = "SOFTWARE\\TORTELIO\\PrintBarrier Corporate\\MainManager";
 		private static string strSQLFileName = "CreateTable.sql";
@@ -66,14 +66,14 @@ namespace TORTELIO.PrintBarrier
 			RegistryKey regkey;
 			object regValue = null;
 
-			// Every read opens the key for writing. Without write access to HKLM, OpenSubKey
-			// throws, the catch runs, and this returns null the same as for a missing value.
+			// Every read opens the key read-only, so read access to HKLM is enough. A missing key
+			// or value makes the catch run, and this returns null.
 			try
 			{
 				//基本レジストリ値を参照
 				regkey = Registry.LocalMachine.OpenSubKey(
 					strRegManagerKey
-					, true);
+					, false);
 				//基本レジストリ値を取得
 				regValue = regkey.GetValue(
 					"ServerName");
@@ -103,7 +103,7 @@ namespace TORTELIO.PrintBarrier
 				//基本レジストリ値を参照
 				regkey = Registry.LocalMachine.OpenSubKey(
 					strRegManagerKey
-					, true);
+					, false);
 				//基本レジストリ値を取得
 				regValue = regkey.GetValue(
 					"DBName");
@@ -133,7 +133,7 @@ namespace TORTELIO.PrintBarrier
 				//基本レジストリ値を参照
 				regkey = Registry.LocalMachine.OpenSubKey(
 					strRegManagerKey
-					, true);
+					, false);
 				//基本レジストリ値を取得
 				regValue = regkey.GetValue(
 					"DBUserID");
@@ -342,7 +342,7 @@ namespace TORTELIO.PrintBarrier
 				//基本レジストリ値を参照
 				regkey = Registry.LocalMachine.OpenSubKey(
 					strRegManagerKey
-					, true);
+					, false);
 				//基本レジストリ値を取得
 				regValue = regkey.GetValue(
 					"DBPWD");
@@ -430,7 +430,7 @@ namespace TORTELIO.PrintBarrier
 				//基本レジストリ値を参照
 				regkey = Registry.LocalMachine.OpenSubKey(
 					strRegManagerKey
-					, true);
+					, false);
 				//基本レジストリ値を取得
 				regValue = regkey.GetValue(
 					"DbConnectFlag");
@@ -533,7 +533,7 @@ namespace TORTELIO.PrintBarrier
 				//基本レジストリ値を参照
 				regkey = Registry.LocalMachine.OpenSubKey(
 					strRegManagerKey
-					, true);
+					, false);
 				//基本レジストリ値を取得
 				regValue = regkey.GetValue(
 					"TCP/IP Block Size");
@@ -579,7 +579,7 @@ namespace TORTELIO.PrintBarrier
 				//基本レジストリ値を参照
 				regkey = Registry.LocalMachine.OpenSubKey(
 					strRegManagerKey
-					, true);
+					, false);
 				//基本レジストリ値を取得
 				regValue = regkey.GetValue(
 					"TCP/IP Time Out");
@@ -628,7 +628,7 @@ namespace TORTELIO.PrintBarrier
 				//基本レジストリ値を参照
 				regkey = Registry.LocalMachine.OpenSubKey(
 					strRegManagerKey
-					, true);
+					, false);
 				//基本レジストリ値を取得
 				regValue = regkey.GetValue(
 					"TCP/IP Default Port Number");
@@ -677,7 +677,7 @@ namespace TORTELIO.PrintBarrier
 				//基本レジストリ値を参照
 				regkey = Registry.LocalMachine.OpenSubKey(
 					strRegManagerKey
-					, true);
+					, false);
 				//基本レジストリ値を取得
 				regValue = regkey.GetValue(
 					"CreateDB SQL File");
@@ -739,7 +739,7 @@ namespace TORTELIO.PrintBarrier
 				//基本レジストリ値を参照
 				regkey = Registry.LocalMachine.OpenSubKey(
 					strRegManagerKey
-					, true);
+					, false);
 				//基本レジストリ値を取得
 				regValue = regkey.GetValue(
 					"Corporation");
@@ -788,7 +788,7 @@ namespace TORTELIO.PrintBarrier
 				//基本レジストリ値を参照
 				regkey = Registry.LocalMachine.OpenSubKey(
 					strRegManagerKey
-					, true);
+					, false);
 				//基本レジストリ値を取得
 				regValue = regkey.GetValue(
 					"LogQueryTimeOut");
@@ -837,7 +837,7 @@ namespace TORTELIO.PrintBarrier
 				//基本レジストリ値を参照
 				regkey = Registry.LocalMachine.OpenSubKey(
 					strRegManagerKey
-					, true);
+					, false);
 				//基本レジストリ値を取得
 				regValue = regkey.GetValue(
 					"Option");
@@ -946,7 +946,7 @@ namespace TORTELIO.PrintBarrier
 				//基本レジストリ値を参照
 				regkey = Registry.LocalMachine.OpenSubKey(
 					strRegManagerKey
-					, true);
+					, false);
 				//基本レジストリ値を取得
 				regValue = regkey.GetValue(
 					strUserSchedule);
@@ -997,7 +997,7 @@ namespace TORTELIO.PrintBarrier
 				//基本レジストリ値を参照
 				regkey = Registry.LocalMachine.OpenSubKey(
 					strRegManagerKey
-					, true);
+					, false);
 				//基本レジストリ値を取得
 				regValue = regkey.GetValue(
 					strUserDay);
@@ -1048,7 +1048,7 @@ namespace TORTELIO.PrintBarrier
 				//基本レジストリ値を参照
 				regkey = Registry.LocalMachine.OpenSubKey(
 					strRegManagerKey
-					, true);
+					, false);
 				//基本レジストリ値を取得
 				regValue = regkey.GetValue(
 					strUserWeek);
@@ -1097,7 +1097,7 @@ namespace TORTELIO.PrintBarrier
 				//基本レジストリ値を参照
 				regkey = Registry.LocalMachine.OpenSubKey(
 					strRegManagerKey
-					, true);
+					, false);
 				//基本レジストリ値を取得
 				regValue = regkey.GetValue(
 					strUserTime);
@@ -1469,7 +1469,7 @@ namespace TORTELIO.PrintBarrier
 				//基本レジストリ値を参照
 				regkey = Registry.LocalMachine.OpenSubKey(
 					strRegManagerKey
-					, true);
+					, false);
 				//基本レジストリ値を取得
 				regValue = regkey.GetValue(
 					strUserInfoPath);
@@ -1490,9 +1490,8 @@ namespace TORTELIO.PrintBarrier
 				//基本レジストリ値をクローズ
 				try
 				{
-					// The value written here is the one named by strUserTime, not strUserInfoPath,
-					// so the path value is still absent on the next read.
-					regkey.SetValue(strUserTime, 0);
+					// The path value is created empty, so the next read finds it.
+					regkey.SetValue(strUserInfoPath, "");
 					regkey.Close();
 				}
 				catch
@@ -1520,7 +1519,7 @@ namespace TORTELIO.PrintBarrier
 				//基本レジストリ値を参照
 				regkey = Registry.LocalMachine.OpenSubKey(
 					strRegManagerKey
-					, true);
+					, false);
 				//基本レジストリ値を取得
 				regValue = regkey.GetValue(
 					strADLock);
@@ -1656,7 +1655,7 @@ namespace TORTELIO.PrintBarrier
 			//ClearPrintボタンが押されたか否かを表すキーを参照
 			regkey = Registry.LocalMachine.OpenSubKey(
 				strRegManagerKey
-				, true);
+				, false);
 			// A missing value makes GetValue return null rather than throw. In that case the value
 			// is created as 0 and the method returns 0, so callers always get 0 on the first read.
 			// This throws if the MainManager key itself does not exist, because OpenSubKey then
