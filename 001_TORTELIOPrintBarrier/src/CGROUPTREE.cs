@@ -217,7 +217,7 @@ namespace TORTELIO.PrintBarrier
                     else
                     {
                         TreeNode parentNode = FindParentNode(p.ReportID, prevReportID, prevNode);
-                        newNode = parentNode.Nodes.Add(p.GroupName);
+                        newNode = (parentNode != null) ? parentNode.Nodes.Add(p.GroupName) : this.tvwGroup.Nodes.Add(p.GroupName);
                     }
                 }
                 
@@ -284,7 +284,9 @@ namespace TORTELIO.PrintBarrier
         /// <param name="bChild">updateNode 與其子群組</param>
         public void UpdateNodeIcon(ref OdbcCommand odbcCommmand, int nGroupID, bool bChild)
         {
-            UpdateNodeIcon(ref odbcCommmand, this.FindNodeByGroupID(nGroupID), bChild);
+            TreeNode node = this.FindNodeByGroupID(nGroupID);
+            if (node != null)
+                UpdateNodeIcon(ref odbcCommmand, node, bChild);
         }
 
         /// <summary>
@@ -296,8 +298,8 @@ namespace TORTELIO.PrintBarrier
         public void UpdateNodeIcon(ref OdbcCommand odbcCommmand, TreeNode node, bool bChild)
         {
             // Unboxing gives a copy of the struct, so the edits below reach the node only through
-            // the write-back to Tag. node must not be null, and the group-id overload passes null
-            // for a group that is not in the tree.
+            // the write-back to Tag. node must not be null; the group-id overload skips a group
+            // that is not in the tree.
             STRUCT_GROUP_TREE pData = (STRUCT_GROUP_TREE)node.Tag;
 
             String strOdbcDataReader = "SELECT T_Group.ID, T_Group.Parent, T_Group.ReportID, T_Group.GroupName, T_Group.SubManager, T_Group.AD, T_Group.GroupID_Limit ";
@@ -409,13 +411,14 @@ namespace TORTELIO.PrintBarrier
             {
                 // 先將上一個 node 往上找, 若找不到parent node
                 // 再往 parent node 的 parent node 找
-                while (nReportIDLen < nPrevReportIDLen)
+                while (nReportIDLen < nPrevReportIDLen && node != null)
                 {
                     nPrevReportIDLen -= CGROUPTREECONFIG.WIDTH;
                     node = node.Parent;
                 }
-                // Stepping past a root yields null, which the caller passes straight to Nodes.Add.
-                node = node.Parent;
+                // Stepping past a root yields null, and the caller then adds the row as a root.
+                if (node != null)
+                    node = node.Parent;
             }
 
             return node;
