@@ -601,13 +601,11 @@ namespace TORTELIO.PrintBarrier
 			catch(CCancelException ce)
 			{
 				CAccessDB.Rollback();
-				DialogResult rst = MessageBox.Show(ce.Message,
+				MessageBox.Show(ce.Message,
 					Common.GetResourceString("ERROR_MESSAGE_TITLE"),
 					MessageBoxButtons.OKCancel,
 					MessageBoxIcon.Error);
-				if(rst == DialogResult.OK)
-					return false;
-				return true;
+				return false;
 			}
 			catch(System.Runtime.InteropServices.ExternalException e)
 			{
@@ -792,20 +790,20 @@ namespace TORTELIO.PrintBarrier
 			strSqlQuery = "UPDATE T_Account SET Flag_Del = 0, GroupID = " + nGroupID + "," +
 				" CompanyName = '" + strCompany + "'," +
 				" PostName = '" + strPostName + "'," +
-				" [Name] = '" + strUserName.Replace("'","''") + "', " +
-				" Account = '" + strAccount.Replace("'","''") + "', " +
+				" [Name] = '" + strUserName + "', " +
+				" Account = '" + strAccount + "', " +
 				" Domain = '" + strDomain + "' " +
 				" WHERE (Flag_Del = 1 OR (Flag_Del = 0 AND GroupID = 1))" +
 				"AND UPPER(Domain) = UPPER('" + strDomain + "') " +
-				"AND UPPER(Account) = UPPER('" + strAccount.Replace("'","''") + "')";
+				"AND UPPER(Account) = UPPER('" + strAccount + "')";
 
 			if(CAccessDB.NonQuery(strSqlQuery) <= 0)
 			{
 				strSqlQuery = "INSERT T_Account(GroupID, Account, Domain, Name, CompanyName, PostName, Flag_Del, Dtime_Update) " +
 					"VALUES(" + nGroupID + ", " +
-					"'" + strAccount.Replace("'","''") + "', " +
+					"'" + strAccount + "', " +
 					"'" + strDomain + "', " +
-					"'" + strUserName.Replace("'","''") + "'," +
+					"'" + strUserName + "'," +
 					"'" + strCompany + "'," +
 					"'" + strPostName + "'," +
 					"0, '1900/01/01 00:00:00')";
@@ -879,9 +877,9 @@ namespace TORTELIO.PrintBarrier
 
 			strSqlQuery = "INSERT T_DM_Account(GroupID, Account, Domain, Name, CompanyName, PostName, Flag_Do) " +
 				"VALUES(" + nDMGroupID + ", " +
-				"'" + strAccount.Replace("'","''") + "', " +
+				"'" + strAccount + "', " +
 				"'" + strDomain + "', " +
-				"'" + strUserName.Replace("'","''") + "'," +
+				"'" + strUserName + "'," +
 				"'" + strCompany + "'," +
 				"'" + strPostName + "'," +
 				nFlag_Do + ")";
