@@ -461,12 +461,11 @@ namespace TORTELIO.PrintBarrier
 		{
 			string strCmd = "";
 
-			// Only a soft-deleted account (Flag_Del = 1) is revived and moved to nGroupID. An
-			// active account with the same name and domain matches nothing, so a second row is
-			// inserted.
+			// An existing account, whether active or soft-deleted (Flag_Del = 1), is revived and
+			// moved to nGroupID. A new row is inserted only when no row matches.
 			strCmd = "UPDATE T_Account SET Flag_Del = 0, GroupID = " + nGroupID + ", [Name] = '" 
 				+ strUserName.Replace("'", "''") + "', Account = '" + strAccount.Replace("'", "''") + "', "
-				+ "Domain = '" + EscapeSql(strDomain) + "' WHERE Flag_Del = 1 AND UPPER(Domain) = UPPER('" + EscapeSql(strDomain) 
+				+ "Domain = '" + EscapeSql(strDomain) + "' WHERE UPPER(Domain) = UPPER('" + EscapeSql(strDomain) 
                 + "') AND UPPER(Account) = UPPER('" + strAccount.Replace("'", "''") + "')";
 			if (CAccessDB.NonQuery(strCmd) <= 0)
 			{
