@@ -576,15 +576,15 @@ namespace TORTELIO.PrintBarrier
 			// Sends one reset request to the named submanager covering every live group whose
 			// ReportID begins with strReportID, then waits for one reply. Returns 0 when the reply
 			// is valid and nReturn is 0, otherwise -1. Shows no message itself, so the caller can
-			// report all submanagers in one box. Once the IP query returns data, every path sets
-			// blSubError to match the result.
+			// report all submanagers in one box. Every path sets blSubError to match the result.
 			DataSet result = CAccessDB.Fill(sql);
+			blSubError = true;
 
 			//--コントロールが収集できるかを判断
 			if(result==null)
 			{
-				// Returns -1 without changing blSubError. The callers decide from blSubError, not
-				// from this value, whether to zero the local counters.
+				// The callers decide from blSubError, not from this value, whether to zero the
+				// local counters.
 				return -1;
 			}
 
@@ -821,7 +821,7 @@ namespace TORTELIO.PrintBarrier
 			
 				// GroupID 1 marks the super-manager row, whose set, reset and property items are
 				// disabled.
-				int GroupID=(int)dt.Rows[nSelectRow][nGroupIDIndex];
+				int GroupID=(int)dt.DefaultView[nSelectRow][nGroupIDIndex];
 				if(GroupID==1)
 				{
 					mnuPopGridSet.Enabled=false;
@@ -1131,14 +1131,14 @@ namespace TORTELIO.PrintBarrier
 				if(sTotalLimit.Trim().Length > 0)
 				{
 					string[] strArray = sTotalLimit.Split('/');
-					dt.Rows[nSelectRow][nMonoIndex] = strArray[0];
-					dt.Rows[nSelectRow][nColorIndex] = strArray[1];
+					dt.DefaultView[nSelectRow][nMonoIndex] = strArray[0];
+					dt.DefaultView[nSelectRow][nColorIndex] = strArray[1];
 				}
 				else
 				{
 					grdUser[nSelectRow, 4] = "0/0";
-					dt.Rows[nSelectRow][nMonoIndex] = 0;
-					dt.Rows[nSelectRow][nColorIndex] = 0;
+					dt.DefaultView[nSelectRow][nMonoIndex] = 0;
+					dt.DefaultView[nSelectRow][nColorIndex] = 0;
 				}
 			}
 			catch(Exception ex)
@@ -1182,14 +1182,14 @@ namespace TORTELIO.PrintBarrier
 				if(sTotalLimit.Trim().Length > 0)
 				{
 					string[] strArray = sTotalLimit.Split('/');
-					dt.Rows[nSelectRow][nMonoIndex] = strArray[0];
-					dt.Rows[nSelectRow][nColorIndex] = strArray[1];
+					dt.DefaultView[nSelectRow][nMonoIndex] = strArray[0];
+					dt.DefaultView[nSelectRow][nColorIndex] = strArray[1];
 				}
 				else
 				{
 					grdUser[nSelectRow, 4] = "0/0";
-					dt.Rows[nSelectRow][nMonoIndex] = 0;
-					dt.Rows[nSelectRow][nColorIndex] = 0;
+					dt.DefaultView[nSelectRow][nMonoIndex] = 0;
+					dt.DefaultView[nSelectRow][nColorIndex] = 0;
 				}
 			}
 			catch(Exception ex)
@@ -1205,7 +1205,7 @@ namespace TORTELIO.PrintBarrier
 		/// Resets one account on its submanager. The header carries iUserFlg 2 and is followed by
 		/// the single group ID of the current grid row, so the payload is sizeof(PBC_UPTPRINTED) +
 		/// 4. Unlike SendResetSubInfo, it reports each outcome in its own message box. The
-		/// null-result and missing-IP paths return false without changing blSubError.
+		/// null-result and missing-IP paths return false and set blSubError.
 		/// </summary>
 		private bool SendResetUserInfo(string Account, string strSubName, bool bPagesReduce)
 		{
@@ -1263,6 +1263,7 @@ namespace TORTELIO.PrintBarrier
 			string sql = "select  IP from T_Submanager where  Name='";
 			sql = sql + SqlText(strSubName) + "'";
 			DataSet result = CAccessDB.Fill(sql);
+			blSubError = true;
 			if(result == null)
 				return false;
 			
@@ -1390,7 +1391,7 @@ namespace TORTELIO.PrintBarrier
 				grdUser.Select(iRowIndex);
 			}
 
-			int GroupID=(int)dt.Rows[iRowIndex][nGroupIDIndex];
+			int GroupID=(int)dt.DefaultView[iRowIndex][nGroupIDIndex];
 			if(GroupID==1)
 			{
 				mnuPopGridProperty.Visible=false;
@@ -2082,7 +2083,7 @@ namespace TORTELIO.PrintBarrier
 				int GroupID = (int)dr[nGroupIDIndex];
 				string Domain = dr[nDomainIndex].ToString();
 
-				int GroupIDSub=(int)dt.Rows[nSelectRow][nGroupIDIndex];
+				int GroupIDSub=(int)dt.DefaultView[nSelectRow][nGroupIDIndex];
 				if(GroupIDSub==1)
 				{
 					//--スーパーマネージャーはプロパティを見るチェックを通さない
@@ -2189,7 +2190,7 @@ namespace TORTELIO.PrintBarrier
 				mnuPopGridProperty.Visible = true;
 				mnuPopGridProperty.Enabled = true;
 			}
-			int GroupID=(int)dt.Rows[nSelectRow][nGroupIDIndex];
+			int GroupID=(int)dt.DefaultView[nSelectRow][nGroupIDIndex];
 			if(GroupID==1)
 			{
 				mnuPopGridSet.Enabled=false;
