@@ -2074,7 +2074,9 @@ namespace TORTELIO.PrintBarrier
                                 {
                                     if (cmbGraph.SelectedIndex >= 4)
                                     {
+                                        int iGraphType = ReportRule.untGraphType;
                                         cmbGraph.SelectedIndex = 0;
+                                        ReportRule.untGraphType = iGraphType;
                                     }
                                     cmbGraph.Items.RemoveAt(5);
                                     cmbGraph.Items.RemoveAt(4);
@@ -2901,11 +2903,11 @@ namespace TORTELIO.PrintBarrier
             else
             {
                 sql = "";
-                // A custom range (term 6) stores the dates as yyyy/MM/dd text and leaves out
-                // RuleData. Other terms store the count from nudNum as RuleData.
+                // A custom range (term 6) also stores the dates as yyyy/MM/dd text. Every term
+                // stores the count from nudNum as RuleData.
                 if (ReportRule.untTermType == 6)
                 {
-                    sql = "INSERT INTO T_ReportRule (Name,ObjectType,TermType,GraphType,RuleType ,BeginDate,EndDate) VALUES('" + sRuleName + "'," + ReportRule.untObjectType + "," + ReportRule.untTermType + "," + ReportRule.untGraphType + "," + ReportRule.untRuleType + ",'" + ReportRule.dateBegin + "','" + ReportRule.dateEnd + "')";
+                    sql = "INSERT INTO T_ReportRule (Name,ObjectType,TermType,GraphType,RuleType ,BeginDate,EndDate, RuleData) VALUES('" + sRuleName + "'," + ReportRule.untObjectType + "," + ReportRule.untTermType + "," + ReportRule.untGraphType + "," + ReportRule.untRuleType + ",'" + ReportRule.dateBegin + "','" + ReportRule.dateEnd + "'," + ReportRule.untNum + ")";
                 }
                 else
                 {
@@ -3019,16 +3021,17 @@ namespace TORTELIO.PrintBarrier
                 try
                 {
                     CAccessDB.BeginTransaction();
-                    string sSQL = "DELETE FROM T_ReportRule WHERE Name = '" + ReportRule.strRuleName.Replace("'", "''") + "'";
+                    string sRuleName = lsbRuleList.SelectedItem.ToString();
+                    string sSQL = "DELETE FROM T_ReportRule WHERE Name = '" + sRuleName.Replace("'", "''") + "'";
                     CAccessDB.NonQuery(sSQL);
-                    sSQL = "DELETE FROM T_ReportRuleOther WHERE Name = '" + ReportRule.strRuleName.Replace("'", "''") + "'";
+                    sSQL = "DELETE FROM T_ReportRuleOther WHERE Name = '" + sRuleName.Replace("'", "''") + "'";
                     CAccessDB.NonQuery(sSQL);
 
                     // This must run before the T_ReportSchedule delete, because its subquery needs
                     // those schedule rows to still exist.
-                    sSQL = string.Format("Delete From T_ReportSchedule_Mail Where Name in (Select Name From T_ReportSchedule Where ReportRule = '{0}')", ReportRule.strRuleName.Replace("'", "''"));
+                    sSQL = string.Format("Delete From T_ReportSchedule_Mail Where Name in (Select Name From T_ReportSchedule Where ReportRule = '{0}')", sRuleName.Replace("'", "''"));
                     CAccessDB.NonQuery(sSQL);
-                    sSQL = string.Format("Delete From T_ReportSchedule Where ReportRule = '{0}'", ReportRule.strRuleName.Replace("'", "''"));
+                    sSQL = string.Format("Delete From T_ReportSchedule Where ReportRule = '{0}'", sRuleName.Replace("'", "''"));
                     CAccessDB.NonQuery(sSQL);
                     CAccessDB.Commit();
                 }

@@ -200,8 +200,8 @@ namespace TORTELIO.PrintBarrier
                         SQLList.Add(strQuery);
                 } else {
 					strQuery = "";
-					// A period term saves begin and end dates; any other term saves untNum in
-					// RuleData instead.
+					// A period term also saves begin and end dates; every term saves untNum in
+					// RuleData.
 					if (ReportRule.untTermType == (int)RuleStatus.RuleTerm.RULE_TERM_PER) {
                         strQuery = "INSERT INTO T_ReportRule (" +
                                                 "Name," +
@@ -210,7 +210,8 @@ namespace TORTELIO.PrintBarrier
                                                 "GraphType,"+ 
                                                 "RuleType," +
                                                 "BeginDate,"+
-                                                "EndDate"+
+                                                "EndDate,"+
+                                                "RuleData"+
                                             ") VALUES('" +
 							    ReportRule.strRuleName + "'," +
 							    ReportRule.untObjectType.ToString() + "," +
@@ -218,7 +219,8 @@ namespace TORTELIO.PrintBarrier
 							    ReportRule.untGraphType.ToString() + "," +
 							    ReportRule.untRuleType.ToString() + ",'" +
 							    ReportRule.dateBegin + "','" +
-							    ReportRule.dateEnd + "') ";
+							    ReportRule.dateEnd + "'," +
+							    ReportRule.untNum.ToString() + ") ";
 					} else {
 						strQuery = "INSERT INTO T_ReportRule (" +
                                                 "Name," +
