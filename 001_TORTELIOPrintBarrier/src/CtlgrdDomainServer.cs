@@ -1305,35 +1305,12 @@ namespace TORTELIO.PrintBarrier
 		/// <returns></returns>
 		private bool DeleteDB(int nRowIndex)
 		{
-			string strSql;
 			string serverName = grdDomainServer[nRowIndex, 5].ToString().Trim();
-			string sqlServerName = serverName.Replace("'", "''");
 			try
 			{
                 CAccessDB.BeginTransaction();
 
-				DeleteSql(serverName);
-
-				// delete any user information matched from the server name
-				strSql = "DELETE FROM T_DM_Account WHERE GroupID in (select  id from T_DM_GROUP where AD = '" + 
-						sqlServerName +"')";
-				CAccessDB.NonQuery(strSql);
-                    
-				// delete any group information matched from the server name
-				strSql = "DELETE FROM T_DM_Group WHERE " + 
-						"T_DM_Group.AD = '" + sqlServerName +"'";
-				CAccessDB.NonQuery(strSql);
-
-				// delete any relation information matched from the server name
-				strSql = "DELETE FROM T_Group_Relation WHERE " + 
-						"T_Group_Relation.AD = '" + sqlServerName +"'";
-				CAccessDB.NonQuery(strSql);
-
-				// delete any domain info matched from the server name
-
-				strSql = "DELETE FROM T_DomainServerInfo WHERE " + 
-						"T_DomainServerInfo.Name = '" + sqlServerName +"'";
-				CAccessDB.NonQuery(strSql);
+				DeleteServerRows(serverName);
 
             	CAccessDB.Commit();
 			}
@@ -1345,6 +1322,38 @@ namespace TORTELIO.PrintBarrier
 				return false;
 			}
 			return true;
+		}
+
+		/// <summary>
+		/// delete the server's groups, users, relations and info rows inside the open transaction
+		/// </summary>
+		private void DeleteServerRows(string serverName)
+		{
+			string strSql;
+			string sqlServerName = serverName.Replace("'", "''");
+
+			DeleteSql(serverName);
+
+			// delete any user information matched from the server name
+			strSql = "DELETE FROM T_DM_Account WHERE GroupID in (select  id from T_DM_GROUP where AD = '" + 
+					sqlServerName +"')";
+			CAccessDB.NonQuery(strSql);
+                    
+			// delete any group information matched from the server name
+			strSql = "DELETE FROM T_DM_Group WHERE " + 
+					"T_DM_Group.AD = '" + sqlServerName +"'";
+			CAccessDB.NonQuery(strSql);
+
+			// delete any relation information matched from the server name
+			strSql = "DELETE FROM T_Group_Relation WHERE " + 
+					"T_Group_Relation.AD = '" + sqlServerName +"'";
+			CAccessDB.NonQuery(strSql);
+
+			// delete any domain info matched from the server name
+
+			strSql = "DELETE FROM T_DomainServerInfo WHERE " + 
+					"T_DomainServerInfo.Name = '" + sqlServerName +"'";
+			CAccessDB.NonQuery(strSql);
 		}
 
 		/// <summary>
@@ -1360,11 +1369,9 @@ namespace TORTELIO.PrintBarrier
 
 			try
 			{
-				if( !DeleteDB(nRowIndex) )
-				{
-					return false;
-				}
 				CAccessDB.BeginTransaction();
+				DeleteServerRows(serverName);
+
 				strSql = " INSERT INTO  T_DomainServerInfo(Name,IP,Account,Password,UserInputType"
 					+ ") VALUES( '" + grdDomainServer[nRowIndex, 0].ToString().Replace("'", "''").Trim()
 					// IP?
@@ -1764,10 +1771,9 @@ namespace TORTELIO.PrintBarrier
 					, MessageBoxIcon.Warning);
 				return ;
 			}
-			CAccessReg.CSetRegADLock(1);
-
 			if (ProcessChange(grdDomainServer.CurrentRowIndex))
 			{
+				CAccessReg.CSetRegADLock(1);
 				ArrayList alUser = new ArrayList();//用户名
 				CDomainInfo di = new CDomainInfo();
 				di.AD = grdDomainServer[grdDomainServer.CurrentRowIndex, 0].ToString();
@@ -1791,8 +1797,6 @@ namespace TORTELIO.PrintBarrier
 					, MessageBoxIcon.Warning);
 				return ;
 			}
-			CAccessReg.CSetRegADLock(1);
-
 			ArrayList alUser = new ArrayList();//用户名
 			for(int i=0;i<dt.Rows.Count;i++)
 			{
@@ -1818,6 +1822,7 @@ namespace TORTELIO.PrintBarrier
 				}
 
 			}
+			CAccessReg.CSetRegADLock(1);
 			if( alUser.Count > 0 )
 			{			
 				FrmGetUserInfo frm = new FrmGetUserInfo(ref alUser, new VoidStringStringDelegate(SetGetUserInfoResult) );
