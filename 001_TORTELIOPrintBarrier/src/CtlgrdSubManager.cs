@@ -1140,7 +1140,7 @@ namespace TORTELIO.PrintBarrier
 						{
 							strArr[i]=strArr[i].Trim();
 						}
-						if(CheckIPAddr(strArr[2]) && CheckDomain(strArr[1]))
+						if(CheckIPAddr(strArr[2]) && CheckDomain(strArr[1]) && CheckSubManager(strArr[0]))
 						{
 							dr=dt.NewRow();
 							dr[0]=strArr[0];
@@ -1161,9 +1161,16 @@ namespace TORTELIO.PrintBarrier
 							{
 								// Each accepted line is written to the database immediately, not
 								// on row change, so later failures do not undo earlier lines.
-								InsertDB(dt.Rows.Count-1);
-								WrittenRowCount++;
-								OriginalCount++;
+								if(InsertDB(dt.Rows.Count-1))
+								{
+									WrittenRowCount++;
+									OriginalCount++;
+								}
+								else
+								{
+									ErrCount++;
+									dt.Rows.RemoveAt(dt.Rows.Count-1);
+								}
 							}
 							// The check follows the insert, so the row that takes the count past
 							// 800 is kept. With 795 rows, the sixth new row is saved and the
