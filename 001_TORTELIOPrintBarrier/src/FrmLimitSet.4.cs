@@ -622,7 +622,7 @@ namespace TORTELIO.PrintBarrier
                                         Update_Day,
                                         Dtime_Update)  
                                         VALUES("
-                                        + GroupID + ",1,20,20,20,1,2,23,1,1,1,GetDate())";
+                                        + GroupID + ",2,20,20,20,1," + (1 << 6) + ",23,1,1,1,GetDate())";
                                     CAccessDB.NonQuery(strSql);
                                 }
                             }
