@@ -866,16 +866,16 @@ namespace TORTELIO.PrintBarrier
     private void btnSave_Click(object sender, System.EventArgs e)
     {
       if(!GetNewName(0)) return;
-      // This loop asks for the name again until it is non-empty, is not the "none" text and is not
-      // a duplicate, or until the user cancels the name dialog. Confirming a duplicate overwrites
-      // it and leaves the method inside the loop.
+      // This loop asks for the name again until it is non-empty, is not the "none" or header text
+      // and is not a duplicate, or until the user cancels the name dialog. Confirming a duplicate
+      // overwrites it and leaves the method inside the loop.
       while (true)
       {
         if (!(m_strNewName.Length>0))//名称为空	            
         {
           ShowWarnMsg(comm.Common.GetResourceString("MES_PB3LUP_TRACE_EMPTYCHAR"));
           if(!GetNewName(0)) return; 
-        }else if (m_strNewName==comm.Common.GetResourceString("IDS_PBV3_COMMON_NONE"))//"なし"
+        }else if (m_strNewName==comm.Common.GetResourceString("IDS_PBV3_COMMON_NONE") || m_strNewName==comm.Common.GetResourceString("IDS_PB3LUP_LIMITSET_HDRSTMAP"))//"なし"
         {
           ShowWarnMsg(comm.Common.GetResourceString("MES_PB3LUP_TRACE_CHARNOTHING"));
           if(!GetNewName(0)) return; 

@@ -1332,9 +1332,9 @@ namespace TORTELIO.PrintBarrier
 			//ウィンドウを開く
 			if(!GetNewName(0)) return;
 
-			// This loop re-prompts until the name is non-empty, is not the "none" label, and is
-			// not already in the list. The user can also confirm overwriting an existing preset.
-			// Cancelling any prompt leaves without saving.
+			// This loop re-prompts until the name is non-empty, is not the "none" or header label,
+			// and is not already in the list. The user can also confirm overwriting an existing
+			// preset. Cancelling any prompt leaves without saving.
 			while(true)
 			{
 				//チェック　有効でない文字を入力した場合
@@ -1345,7 +1345,7 @@ namespace TORTELIO.PrintBarrier
 					
 					if(!GetNewName(0)) return;
 				}
-				else if(m_strNewName == Common.GetResourceString("IDS_PBV3_COMMON_NONE"))
+				else if(m_strNewName == Common.GetResourceString("IDS_PBV3_COMMON_NONE") || m_strNewName == Common.GetResourceString("IDS_PB3LUP_LIMITSET_HDRSTMAP"))
 				{
 					ShowWarnMsg(Common.GetResourceString("MES_PB3LUP_TRACE_CHARNOTHING"));
 					if(!GetNewName(0)) return;
