@@ -879,6 +879,7 @@ namespace TORTELIO.PrintBarrier
 								dataReader.Close();
 								strSql = CAccessDB.GerStrInsertOption();
 								CAccessDB.NonQuery(strSql);
+								frmMain.ShowDialog();
 							}
 							else
 							{
@@ -959,6 +960,7 @@ namespace TORTELIO.PrintBarrier
 							dataReader.Close();
 							strSql = CAccessDB.GerStrInsertOption();
 							CAccessDB.NonQuery(strSql);
+							frmMain.ShowDialog();
 						}
 						else
 						{
@@ -2872,8 +2874,8 @@ namespace TORTELIO.PrintBarrier
 			}
 			else 
 			{
-				// Not connected: same wizard loop as in Main. Abandoning it closes this form
-				// instead of returning.
+				// Not connected: same wizard loop as in Main. Abandoning it disposes the wizard,
+				// closes this form and returns.
 				FrmWzdCon frmWzdCon = new FrmWzdCon();
 				frmWzdCon.ShowDialog();
 				while (!frmWzdCon.IsDisposed)
@@ -2886,7 +2888,9 @@ namespace TORTELIO.PrintBarrier
 						}
 						else
 						{
+							frmWzdCon.Dispose();
 							this.Close();
+							return;
 						}
 					}
 				}
