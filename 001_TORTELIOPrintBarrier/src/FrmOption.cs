@@ -189,12 +189,12 @@ namespace TORTELIO.PrintBarrier
 				{
 					objRead.Close();
 					// On first run this writes defaults: auto add on, login check off, domain add
-					// off. The check boxes are not set from these values, and the group, paper and
-					// printer loads in the else branch are skipped on this pass.
+					// off. The new row is then read back so that the check boxes and the group,
+					// paper and printer loads below also run on this pass.
 					strSql = "INSERT INTO T_Option (Flag_UserAdd, Flag_LogInCheck, Flag_LogScheduleUse, Flag_DomainUserAdd) Values (1, 1, 1, 2);";
 					CAccessDB.NonQuery(strSql);
+					objRead = CAccessDB.QueryTable("SELECT Flag_UserAdd, Flag_LogInCheck, Flag_LogScheduleUse, Flag_DomainUserAdd FROM T_Option");
 				}
-				else 
 				{
 					objRead.Read();
 					// The stored flags use different codes. Flag_UserAdd and Flag_DomainUserAdd
@@ -914,8 +914,9 @@ namespace TORTELIO.PrintBarrier
 
 				// The bounds carry no time of day and go into the SQL as year/month/day literals.
 				string strStartDate=string.Format("{0}/{1}/{2}",cmbStartDate.Value.Year,cmbStartDate.Value.Month,cmbStartDate.Value.Day);
-				string strEndDate=string.Format("{0}/{1}/{2}",cmbEndDate.Value.Year,cmbEndDate.Value.Month,cmbEndDate.Value.Day);
-				string strSQL="DELETE FROM T_PrintedData WHERE PrintDateTime >= '" + strStartDate + "' AND PrintDateTime<= '" + strEndDate+ "'";
+				DateTime dtEnd = cmbEndDate.Value.Date.AddDays(1);
+				string strEndDate=string.Format("{0}/{1}/{2}",dtEnd.Year,dtEnd.Month,dtEnd.Day);
+				string strSQL="DELETE FROM T_PrintedData WHERE PrintDateTime >= '" + strStartDate + "' AND PrintDateTime< '" + strEndDate+ "'";
 				// -1 from NonQuery means failure, so deleting zero rows still counts as success.
 				// The stored procedure runs only after a successful delete.
 				if(CAccessDB.NonQuery(strSQL)!=-1)
