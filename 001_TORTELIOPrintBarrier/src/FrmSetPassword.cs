@@ -1321,6 +1321,10 @@ namespace TORTELIO.PrintBarrier
 			if (!canClose)
 			{
 				btnCancel_Click (null, null);
+				if (!canClose)
+				{
+					e.Cancel = true;
+				}
 			}
 		}
 
