@@ -277,7 +277,7 @@ namespace TORTELIO.PrintBarrier
             // 删除更新中下属的用户
             string strReturn = "";
             // The stored procedure runs outside any transaction and with a 600-second timeout. Its
-            // exceptions are not caught here, so they leave Run.
+            // exceptions are caught and ignored, like the failed updates above.
             System.Data.Odbc.OdbcCommand wk_OdbcCommand = CAccessDB.connection.CreateCommand();
             wk_OdbcCommand.CommandType = System.Data.CommandType.StoredProcedure;
 
@@ -291,10 +291,16 @@ namespace TORTELIO.PrintBarrier
             wk_OdbcCommand.CommandText = "{ call prdDeleteGroup_SubManagerBak(?) }";
             wk_OdbcCommand.CommandTimeout = 600;
 
-            wk_OdbcCommand.ExecuteNonQuery();
-            // The procedure's output is read back into strReturn through the VarChar(100)
-            // parameter.
-            strReturn = p.Value.ToString();
+            try
+            {
+                wk_OdbcCommand.ExecuteNonQuery();
+                // The procedure's output is read back into strReturn through the VarChar(100)
+                // parameter.
+                strReturn = p.Value.ToString();
+            }
+            catch
+            {
+            }
         }
 
 		/// <summary>
