@@ -586,7 +586,7 @@ namespace TORTELIO.PrintBarrier
 			strSql  = "SELECT  PrintDateTime, Sum(A.Pages) as Pages ";
 			strSql += " FROM  T_PrintedData A INNER JOIN  "; 
 			strSql += "(";
-			strSql += "SELECT F.id AS Data ";
+			strSql += "SELECT DISTINCT F.id AS Data ";
 			strSql += "FROM ";
 			string strEnd;
 			strEnd = ") B ON A.GroupID = B.Data ";
@@ -629,7 +629,7 @@ namespace TORTELIO.PrintBarrier
 				else            strChildSql += " ";
 			}
 			strChildSql +=") AND ";
-			strChildSql +="E.ReportID = LEFT(F.ReportID, LEN(E.ReportID)) ";
+			strChildSql +="(E.ReportID = LEFT(F.ReportID, LEN(E.ReportID)) OR (E.ReportID IS NULL AND F.id = E.id)) ";
 			 
 			// A group whose ReportID is null can only match itself by id. Otherwise the query
 			// matches every group whose ReportID starts with a selected group's ReportID, which
