@@ -182,7 +182,7 @@ namespace TORTELIO.PrintBarrier
                         // Fills each day from the cursor up to the row's print time with a zero
                         // row, inserted in front of that row so the table stays in date order.
                         while (dtCurTime < DateTime.Parse(rows[nPrintIndex]
-                            [PagesRealDateReportDefine.COLUMN_PRINTDATETIME].ToString()))
+                            [PagesRealDateReportDefine.COLUMN_PRINTDATETIME].ToString()).Date)
                         {
                             //添加并修改
                             dr = table.NewRow();
@@ -211,9 +211,9 @@ namespace TORTELIO.PrintBarrier
                             + dsTimeValue.Month.ToString() + ReportDefine.JP_MONTH
                             + dsTimeValue.Day + ReportDefine.JP_DAY;
 
-                        // The cursor moves one day per fetched row. This assumes at most one
-                        // fetched row per day.
-                        dtCurTime = dtCurTime.AddDays(ReportDefine.ONE_DAY);
+                        // The cursor moves to the day after the row's own date, so further rows
+                        // on that day add no zero rows.
+                        dtCurTime = dsTimeValue.Date.AddDays(ReportDefine.ONE_DAY);
 
 
                     }  //输出打印时间
@@ -549,7 +549,7 @@ namespace TORTELIO.PrintBarrier
 
             strRet += " FROM  T_PrintedData A INNER JOIN  ";
             strRet += "(";
-            strRet += "SELECT F.id AS Data ";
+            strRet += "SELECT DISTINCT F.id AS Data ";
             strRet += "FROM ";
 
             string strCondition = ") B ON A.GroupID = B.Data ";
@@ -591,7 +591,7 @@ namespace TORTELIO.PrintBarrier
             strR += ") AND ";
             // Otherwise it matches every group whose ReportID begins with a selected group's
             // ReportID, so groups under a selected one are counted too.
-            strR += "E.ReportID = LEFT(F.ReportID, LEN(E.ReportID)) ";
+            strR += "(E.ReportID = LEFT(F.ReportID, LEN(E.ReportID)) OR (E.ReportID IS NULL AND F.id = E.id)) ";
             // Only strDatas[0] decides which branch runs, so strDatas must not be empty.
             string strFrom = "if ((select reportid from t_group where id= '" + SqlText(this.m_ReportRule.strDatas[0]) + "' ) is null)";
             // Layout: IF condition, then SELECT with the plain group list, ELSE SELECT with the
