@@ -230,7 +230,7 @@ namespace TORTELIO.PrintBarrier
             sql += m_ReportRule.dateEnd;			
             sql += "') A ";
 	        
-            sql += "ON (P.PrinterDriver = A.PrinterDriver AND P.PrinterPort = A.PrinterPort) ";
+            sql += "ON (P.Printer = A.Printer AND P.PrinterDriver = A.PrinterDriver AND P.PrinterPort = A.PrinterPort) ";
 
             sql += " GROUP BY ";
             sql += "P.Printer ORDER BY AllPages DESC";
