@@ -255,7 +255,7 @@ namespace TORTELIO.PrintBarrier
 			sql += m_ReportRule.dateEnd;			
 			sql += "') A ";
 	        
-			sql += "ON (P.PrinterDriver = A.PrinterDriver AND P.PrinterPort = A.PrinterPort) ";
+			sql += "ON (P.Printer = A.Printer AND P.PrinterDriver = A.PrinterDriver AND P.PrinterPort = A.PrinterPort) ";
 
             // Rows are grouped by printer name. Several driver and port pairs that share one name
             // are merged into one total.
