@@ -756,7 +756,7 @@ namespace TORTELIO.PrintBarrier{
 						dtBegin	= DateTime.Parse(string.Format("{0}/{1}/01",m_ReportRule.untYear,m_ReportRule.untMonth));
 						dtEnd	= dtBegin.AddMonths(ReportDefine.ONE_MONTH).AddDays(ReportDefine.ONE_DAY * -1);//月末日期
 						// numTemp is the month length modulo 7: 3 for a 31-day month, 2 for 30
-						// days, 0 for 28. Week 1 is the first numTemp days, and week N (2 to 6)
+						// days, 0 for 28. Week 1 is the first numTemp days, and week N (2 to 5)
 						// starts at day numTemp + 7*(N-2) + 1. With 31 days, week 2 runs from the
 						// 4th to the 10th.
 						numTemp = dtEnd.Day % ReportDefine.WEEK_DAYS;									//求得不足1周的天数
@@ -767,7 +767,7 @@ namespace TORTELIO.PrintBarrier{
 							// dtBegin.
 							dtEnd	= dtBegin.AddDays(numTemp - ReportDefine.ONE_DAY);					//当月最后1周
 						}
-						else if(m_ReportRule.untWeek <7)
+						else if(m_ReportRule.untWeek <6)
 						{
 							dtBegin	= dtBegin.AddDays(numTemp + ReportDefine.WEEK_DAYS * (m_ReportRule.untWeek - 2));//选定周的第一天
 							dtEnd	= dtBegin.AddDays(6);										//选定周的最后一天
