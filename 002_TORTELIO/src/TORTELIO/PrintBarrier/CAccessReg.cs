@@ -60,11 +60,11 @@ namespace TORTELIO.PrintBarrier
 			Object myData = null;
 			try
 			{
-				// The key is opened writable, so this read also needs write access to the key. A
+				// The key is opened read-only, so this read needs only read access to the key. A
 				// missing key gives null, and the member call then throws into the catch. A
 				// missing value also gives null, and its ToString throws. In both cases the method
 				// returns null.
-				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, true);
+				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, false);
 				// Values are read from the MainManager key under HKEY_LOCAL_MACHINE.
 				myData = myKey.GetValue("ServerName");
 				myKey.Close();
@@ -87,7 +87,7 @@ namespace TORTELIO.PrintBarrier
 			Object myData = null;
 			try
 			{
-				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, true);
+				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, false);
 				myData = myKey.GetValue("DBName");
 				myKey.Close();
 				return myData.ToString();
@@ -109,7 +109,7 @@ namespace TORTELIO.PrintBarrier
 			Object myData = null;
 			try
 			{
-				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, true);
+				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, false);
 				myData = myKey.GetValue("DBUserID");
 				myKey.Close();
 				return myData.ToString();
@@ -251,7 +251,7 @@ namespace TORTELIO.PrintBarrier
 
 			try
 			{
-				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, true);
+				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, false);
 				myData = myKey.GetValue("DBPWD");
 				myKey.Close();
 				retVal = myData.ToString();
@@ -311,7 +311,7 @@ namespace TORTELIO.PrintBarrier
 
 			try
 			{
-				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, true);
+				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, false);
 				Object myData = myKey.GetValue("DbConnectFlag");
 				myKey.Close();
 				// Registry value names are case-insensitive, so "DbConnectFlag" here and
@@ -385,7 +385,7 @@ namespace TORTELIO.PrintBarrier
 
 			try
 			{
-				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, true);
+				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, false);
 				Object myData = myKey.GetValue("TCP/IP Block Size");
 				myKey.Close();
 				// GetHashCode yields the stored DWORD unchanged, e.g. 1024 stays 1024. A missing
@@ -423,7 +423,7 @@ namespace TORTELIO.PrintBarrier
 
 			try
 			{
-				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, true);
+				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, false);
 				Object myData = myKey.GetValue("TCP/IP Time Out");
 				myKey.Close();
 				// Same conversion as the block size: a stored 3600 reads back as 3600.
@@ -457,7 +457,7 @@ namespace TORTELIO.PrintBarrier
 
 			try
 			{
-				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, true);
+				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, false);
 				Object myData = myKey.GetValue("TCP/IP Default Port Number");
 				myKey.Close();
 				// Same conversion as the block size: a stored 1024 reads back as 1024.
@@ -491,7 +491,7 @@ namespace TORTELIO.PrintBarrier
 			Object myData = null;
 			try
 			{
-				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, true);
+				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, false);
 				myData = myKey.GetValue("CreateDB SQL File");
 				myKey.Close();
 				// A missing key or value makes this throw, and the catch then stores and returns
@@ -538,7 +538,7 @@ namespace TORTELIO.PrintBarrier
 			Object myData = null;
 			try
 			{
-				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, true);
+				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, false);
 				myData = myKey.GetValue("Corporation");
 				myKey.Close();
 				// A missing value makes ToString throw, and the catch stores and returns the
@@ -574,7 +574,7 @@ namespace TORTELIO.PrintBarrier
 
 			try
 			{
-				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, true);
+				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, false);
 				Object myData = myKey.GetValue("LogQueryTimeOut");
 				myKey.Close();
 				// A stored 600 reads back as 600 seconds.
@@ -608,7 +608,7 @@ namespace TORTELIO.PrintBarrier
 			// オプションをレジストリから取得
 			try
 			{
-				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, true);
+				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, false);
 				Object myData = myKey.GetValue("Option");
 				myKey.Close();
 				// A missing Option value is treated as 0 and stored as 0.
@@ -679,7 +679,7 @@ namespace TORTELIO.PrintBarrier
 
 			try
 			{
-				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, true);
+				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, false);
 				Object myData = myKey.GetValue(strUserSchedule);
 				myKey.Close();
 				// 0 means every day, per the remarks. A missing value is stored as 0 and read back
@@ -713,7 +713,7 @@ namespace TORTELIO.PrintBarrier
 
 			try
 			{
-				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, true);
+				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, false);
 				Object myData = myKey.GetValue(strUserDay);
 				myKey.Close();
 				// 0 is the "every day" value. The setter never stores 0, because it clamps to
@@ -746,7 +746,7 @@ namespace TORTELIO.PrintBarrier
 
 			try
 			{
-				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, true);
+				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, false);
 				Object myData = myKey.GetValue(strUserWeek);
 				myKey.Close();
 				// 0 is the "every day" value. Note that this reader documents 1..7 for the days,
@@ -779,7 +779,7 @@ namespace TORTELIO.PrintBarrier
 
 			try
 			{
-				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, true);
+				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, false);
 				Object myData = myKey.GetValue(strUserTime);
 				myKey.Close();
 				// A missing time is stored and returned as 0.
@@ -1035,7 +1035,7 @@ namespace TORTELIO.PrintBarrier
 			{
 				// On success strPath receives the stored path and 1 is returned. On any failure 0
 				// is returned and strPath keeps the value passed in.
-				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, true);
+				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, false);
 				Object myData = myKey.GetValue(strUserInfoPath);
 				myKey.Close();
 				// The ToString call throws when the value is missing, which sends control to the
@@ -1048,7 +1048,7 @@ namespace TORTELIO.PrintBarrier
 				myKey = Registry.LocalMachine.CreateSubKey(strRegManagerKey);
 				try
 				{
-					myKey.SetValue(strUserTime,0);
+					myKey.SetValue(strUserInfoPath,strPath);
 					myKey.Close();
 				}
 				catch
@@ -1070,7 +1070,7 @@ namespace TORTELIO.PrintBarrier
 
 			try
 			{
-				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, true);
+				myKey = Registry.LocalMachine.OpenSubKey(strRegManagerKey, false);
 				Object myData = myKey.GetValue(strADLock);
 				myKey.Close();
 				// A stored DWORD comes back as its integer value. A missing flag is stored as 0
