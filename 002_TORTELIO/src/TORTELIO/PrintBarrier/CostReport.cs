@@ -269,7 +269,7 @@ namespace TORTELIO.PrintBarrier
 
 				switch(m_ReportRule.untObjectType)
 				{
-					case 1:
+					case 8:
 					case 4:
 						for(int i=0; i<m_ReportRule.strDatas.Count; i++)
 						{
@@ -299,7 +299,7 @@ namespace TORTELIO.PrintBarrier
 						}
 						break;
 
-					case 3:
+					case 6:
 						for(int i=0; i<m_ReportRule.strDatas.Count; i++)
 						{
 							string strPrinterName = m_ReportRule.strDatas[i].ToString();
