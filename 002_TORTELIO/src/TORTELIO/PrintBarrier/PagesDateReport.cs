@@ -435,7 +435,7 @@ namespace TORTELIO.PrintBarrier
 			strSQL += " FROM"+
 					  " T_PrintedData A INNER JOIN "
 					 +"(";
-			strSQL += "SELECT F.id AS Data "
+			strSQL += "SELECT DISTINCT F.id AS Data "
 					 +"FROM ";
 			string strGroup = ") B ON A.GroupID = B.Data ";
 			strGroup = strGroup + "WHERE " + " A.PrintDateTime >='" + EscapeSql(m_ReportRule.dateBegin)
