@@ -292,6 +292,7 @@ namespace TORTELIO.PrintBarrier
                     Console.WriteLine("{0}",e.Message);
                     Console.WriteLine("Here is the full error message output");
                     Console.Write("{0}",e.ToString());
+                    throw;
                 }
             }
             catch(System.IndexOutOfRangeException)
@@ -309,6 +310,7 @@ namespace TORTELIO.PrintBarrier
                 Console.WriteLine("Unknown Exception occurred {0}",e.Message);
                 Console.WriteLine("Here is the Full Message output");
                 Console.WriteLine("{0}",e.ToString());
+                throw;
             }
         }
     }

@@ -50,12 +50,12 @@ namespace pbcmainui.Tests
 		}
 
 		[Fact]
-		public void SendByMail_UnreachableServer_IsReportedNotThrown()
+		public void SendByMail_UnreachableServer_IsReportedAndThrown()
 		{
 			string dir = Path.GetTempPath();
 			File.WriteAllText(dir + "RptNone.pdf", "x");
 			string to = "c" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.test";
-			new ReportFactory().SendByMail(dir, "RptNone.pdf", "admin@example.test", "pw", to, "127.0.0.2");
+			Assert.ThrowsAny<Exception>(() => new ReportFactory().SendByMail(dir, "RptNone.pdf", "admin@example.test", "pw", to, "127.0.0.2"));
 			Assert.Empty(Mails(to));
 		}
 	}

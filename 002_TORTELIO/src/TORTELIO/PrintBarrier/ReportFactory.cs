@@ -55,6 +55,8 @@ namespace TORTELIO.PrintBarrier
 		/// </summary>
 		private bool OnCreateStatusChg(int nStep,bool bSuccess)
 		{
+			if( process.InvokeRequired )
+				return (bool)process.Invoke(new DelegateOnCreateStatusChg(OnCreateStatusChg),new object[]{nStep,bSuccess});
 			bool bStop = m_EventStop.WaitOne(0,true);			
 
 			// A failed step is handled the same as a cancel: the report is closed and the dialog
@@ -157,6 +159,7 @@ namespace TORTELIO.PrintBarrier
 
 				// The report is built on a worker thread while ShowDialog blocks here. Progress
 				// callbacks then arrive from that worker thread.
+				IntPtr hProcessWnd = process.Handle;
 				m_threadCreatReport = new Thread(new ThreadStart(m_ReportMan.CreateReportThread));
 				m_threadCreatReport.Start();
 				
@@ -222,7 +225,7 @@ namespace TORTELIO.PrintBarrier
 			MicrosoftMailDestinationOptions CrMicrosoftMailDestinationOptions = new MicrosoftMailDestinationOptions();
 			CrExportOptions = m_ReportMan.m_crReport.ExportOptions;
 			CrExportOptions.ExportFormatType = ExportFormatType.PortableDocFormat;
-			CrExportOptions.ExportDestinationType = ExportDestinationType.ExchangeFolder;
+			CrExportOptions.ExportDestinationType = ExportDestinationType.MicrosoftMail;
 			CrMicrosoftMailDestinationOptions.MailToList = "reports@mail.example";
 			CrMicrosoftMailDestinationOptions.MailSubject = "Report1";
 			CrMicrosoftMailDestinationOptions.UserName = "";
@@ -267,6 +270,7 @@ namespace TORTELIO.PrintBarrier
 					Console.WriteLine("{0}",e.Message);
 					Console.WriteLine("Here is the full error message output");
 					Console.Write("{0}",e.ToString());
+					throw;
 				}
 			}
 			catch(System.IndexOutOfRangeException)
@@ -284,6 +288,7 @@ namespace TORTELIO.PrintBarrier
 				Console.WriteLine("Unknown Exception occurred {0}",e.Message);
 				Console.WriteLine("Here is the Full Message output");
 				Console.WriteLine("{0}",e.ToString());
+				throw;
 			}
 		}
 
