@@ -127,9 +127,13 @@ namespace pbcmainui.Tests
 		public void GetUsers_FillsDomainTables_AndReportsInGrid()
 		{
 			ResetDirectory();
-			SetRow(0, AD, "127.0.0.1", "Administrator", "Passw0rd");
+			// the row is typed in and not yet saved: getting users saves it first
+			DataTable dt = Field<DataTable>(grid, "dt");
+			dt.Rows[0][0] = AD; dt.Rows[0][1] = "127.0.0.1"; dt.Rows[0][2] = "Administrator"; dt.Rows[0][3] = "Passw0rd";
 			GetUsers();
 
+			Assert.Empty(dialogs.Texts);
+			Assert.Equal(new[] { AD }, Column("SELECT Name FROM T_DomainServerInfo"));
 			Assert.Equal("ユーザー情報転送は完了しました。", Cell(0, 4));
 			Assert.Equal(new[] { "Develop", "Sales", "Tokyo" }, Column("SELECT GroupName FROM T_DM_Group WHERE AD = 'EXAMPLE' ORDER BY GroupName"));
 			Assert.Equal(new[] { "hsato|Hanako Sato|Sales|2", "itanaka|Ichiro Tanaka|Develop|2", "jsuzuki|Jiro Suzuki|Sales Tokyo|2", "tyamada|Taro Yamada|Sales|2" },

@@ -152,7 +152,7 @@ namespace pbcmainui.Tests
 			TestDb.Exec("UPDATE T_Option SET Flag_LogInCheck = 1, Flag_UserAdd = 1");
 
 			TestDb.Exec("DELETE FROM T_PrintedData");
-			foreach (string d in new[] { "2024/01/31 10:00:00", "2024/02/01 00:00:00", "2024/02/10 09:00:00", "2024/03/01 00:00:00" })
+			foreach (string d in new[] { "2024/01/31 10:00:00", "2024/02/01 00:00:00", "2024/02/10 09:00:00", "2024/03/01 00:00:00", "2024/03/01 15:00:00" })
 				TestDb.Exec("INSERT INTO T_PrintedData (PrintDateTime, GroupID, Account, Pages) VALUES ('" + d + "', 1, 'u', 1)");
 			F<DateTimePicker>(frm, "cmbStartDate").Value = new DateTime(2024, 2, 1);
 			F<DateTimePicker>(frm, "cmbEndDate").Value = new DateTime(2024, 3, 1);

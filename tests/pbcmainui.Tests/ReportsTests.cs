@@ -206,11 +206,14 @@ namespace pbcmainui.Tests
 			t = Create(main, out texts);
 			Assert.Equal(new[] { "RptSub1:43:35", "RptSub2:11:10" }, t.Select().Select(r => r["TypeData"] + ":" + r["AllPages"] + ":" + r["OutPages"]).ToArray());
 
-			// 9 / 10 / 11 reduction by day (group), week (printer), month (user)
+			// 9 / 10 / 11 reduction by day (group), week (printer), month (user); a print at 15:00 is its own day's one row
+			Print("2019/10/21 15:00", 1, 2, 1, 7002, "RptU2", "RptSub1", "RptPrnA", "RptDrvA", "LPT1", 1);
 			Rule(9, 1, groups, children);
 			t = Create(main, out texts);
 			Assert.Equal(61, t.Rows.Count);
 			Assert.Equal(25, Convert.ToInt32(Cell(t, "TypeData", "2019年11月3日", "AllPages")));
+			Assert.Equal(2, Convert.ToInt32(Cell(t, "TypeData", "2019年10月21日", "AllPages")));
+			Assert.Equal(0, Convert.ToInt32(Cell(t, "TypeData", "2019年10月22日", "AllPages")));
 			Rule(10, 3, new[] { "RptDrvB(IP_1)" }, new[] { "RptPrnB" });
 			t = Create(main, out texts);
 			Assert.Equal(34, t.Select().Sum(r => Convert.ToInt32(r["AllPages"])));
@@ -298,6 +301,7 @@ namespace pbcmainui.Tests
 			RptUi.Get<TextBox>(v, "txtRuleName").Text = "RptView8";
 			RptUi.Run(() => RptUi.Click(v, "btnSave"), RptUi.Answer(DialogResult.OK));
 			Assert.Equal("2:6:3", Rows("SELECT ObjectType, TermType, RuleType FROM T_ReportRule WHERE Name = 'RptView8'"));
+			Assert.Equal(((int)RptUi.Get<NumericUpDown>(v, "nudNum").Value).ToString(), Rows("SELECT RuleData FROM T_ReportRule WHERE Name = 'RptView8'"));
 			Assert.Equal("SubManager:RptSub1", Rows("SELECT BelongObject, Data FROM T_ReportRuleOther WHERE Name = 'RptView8'"));
 
 			// ﾚﾎﾟｰﾄ作成 from the left pane
