@@ -1074,7 +1074,7 @@ namespace TORTELIO.PrintBarrier
 					sql = "UPDATE T_Account SET Pages_Clr = 0,Pages_Mono = 0"
 						+"  From T_Account "
 						+" WHERE T_Account.GroupID = "+GroupID+"  AND T_Account.Account = '"+Account.Trim().Replace("'","''").Trim()+"' AND T_Account.Domain = '"+SqlText(Domain)+"'" ;
-					int okkk=CAccessDB.NonQuery(sql);
+					CAccessDB.NonQuery(sql);
 					this.grdUser[nSelectRow,nPrintpagesIndex] = "0";
 					//Monoのグリッドは書き換えたセルを描き直さないため、描き直させる
 					this.grdUser.Invalidate();
@@ -2121,8 +2121,8 @@ namespace TORTELIO.PrintBarrier
 					+" WHERE T_Account.GroupID = T_Group.ID"
 					+" AND T_Group.id =  '"+SqlText(reportID)+"'" ;
 
-				int okkk=CAccessDB.NonQuery(sql);
-				if(okkk== -1)
+				int nUpdated=CAccessDB.NonQuery(sql);
+				if(nUpdated== -1)
 				{
 					return;
 				}
@@ -2135,8 +2135,8 @@ namespace TORTELIO.PrintBarrier
 					+" WHERE T_Account.GroupID = T_Group.ID"
 					+" AND T_Group.id =  '"+SqlText(reportID)+"'" ;
 
-				int okkk=CAccessDB.NonQuery(sql);
-				if(okkk== -1)
+				int nUpdated=CAccessDB.NonQuery(sql);
+				if(nUpdated== -1)
 				{
 					return;
 				}
