@@ -49,8 +49,8 @@ namespace TORTELIO.PrintBarrier
                 // send returns true. Servers skipped after a cancel also stay false.
                 SendSubInfo[i].SubName = m_listbox.Items[i].ToString();
                 String strSubName = SendSubInfo[i].SubName;
-                bool derivValid = SendUserInfoToSubManager(strSubName);
-                if (derivValid)
+                bool bSent = SendUserInfoToSubManager(strSubName);
+                if (bSent)
                     SendSubInfo[i].state = true;
 				Application.DoEvents();
 
@@ -72,7 +72,7 @@ namespace TORTELIO.PrintBarrier
                 // Checked marks a server that received and accepted the data. Indeterminate marks
                 // any failure, so a failed server stays visibly different from one never tried.
                 CheckState state;
-                if (derivValid)
+                if (bSent)
                     state = CheckState.Checked;
                 else
                     state = CheckState.Indeterminate;
@@ -824,8 +824,7 @@ namespace TORTELIO.PrintBarrier
             // The CSV is decoded and re-encoded with the same default code page, starting right
             // after the header.
             System.Text.Encoding.Default.GetBytes(strSendFile, 0, nSendFileLen , bySend, nCmdInfoSize);
-			bool derivResult = SockSendInfo(sSubManager,bySend);
-			return derivResult;
+			return SockSendInfo(sSubManager,bySend);
 			#endregion
             
 		}
@@ -1074,14 +1073,14 @@ namespace TORTELIO.PrintBarrier
                         }
                         else
                         {
-                            string sTggValue = wk_Row[j].ToString();
-                            int i = sTggValue.IndexOf("'");
-                            string sRetValue = sTggValue;
+                            string sCellValue = wk_Row[j].ToString();
+                            int i = sCellValue.IndexOf("'");
+                            string sRetValue = sCellValue;
                             if (i >= 0)
                             {
                                 // Embedded quotes are doubled so the receiver can tell them from
                                 // the closing quote, e.g. O'Neil becomes 'O''Neil'.
-                                sRetValue = sTggValue.Replace("'", "''");
+                                sRetValue = sCellValue.Replace("'", "''");
                             }
 
                             strResult = strResult + "'" + sRetValue + "'";
