@@ -168,7 +168,8 @@ namespace pbcmainui.Tests
 				"dn: CN=Hanako Sato,OU=Sales,DC=example,DC=local\nchangetype: delete\n",
 				"dn: CN=Ichiro Tanaka,OU=Develop,DC=example,DC=local\nchangetype: moddn\nnewrdn: CN=Ichiro Tanaka\ndeleteoldrdn: 1\nnewsuperior: OU=Sales,DC=example,DC=local\n",
 				"dn: OU=Osaka,OU=Sales,DC=example,DC=local\nchangetype: add\nobjectClass: organizationalUnit\nou: Osaka\n",
-				"dn: CN=Saburo Ito,OU=Osaka,OU=Sales,DC=example,DC=local\nchangetype: add\nobjectClass: user\ncn: Saburo Ito\nsn: Ito\nsAMAccountName: sito\n");
+				"dn: CN=Saburo Ito,OU=Osaka,OU=Sales,DC=example,DC=local\nchangetype: add\nobjectClass: user\ncn: Saburo Ito\nsn: Ito\nsAMAccountName: sito\n",
+				"dn: CN=Ken O'Brien,OU=Osaka,OU=Sales,DC=example,DC=local\nchangetype: add\nobjectClass: user\ncn: Ken O'Brien\nsn: O'Brien\nsAMAccountName: kobrien\n");
 			GetUsers();
 
 			Assert.Equal("ユーザー情報転送は完了しました。", Cell(0, 4));
@@ -177,10 +178,12 @@ namespace pbcmainui.Tests
 			Assert.Equal(new object[] { sales, 2, top + "000002" }, new object[] { Convert.ToInt32(osaka["Parent"]), Convert.ToInt32(osaka["Type"]), osaka["ReportID"].ToString().Trim() });
 			Assert.Equal(Convert.ToInt32(osaka["ID"]), Int("SELECT r.New_ID FROM T_Group_Relation r JOIN T_DM_Group d ON r.ID = d.ID WHERE d.GroupName = 'Osaka'"));
 			// Changed, moved and new users reach T_Account under the mapped groups; the deleted one goes.
-			Assert.Equal(new[] { "itanaka|" + sales + "|Develop", "jsuzuki|" + tokyo + "|", "sito|" + osaka["ID"] + "|", "tyamada|" + sales + "|Marketing" },
+			Assert.Equal(new[] { "itanaka|" + sales + "|Develop", "jsuzuki|" + tokyo + "|", "kobrien|" + osaka["ID"] + "|", "sito|" + osaka["ID"] + "|", "tyamada|" + sales + "|Marketing" },
 				Column("SELECT Account + '|' + CAST(GroupID AS varchar) + '|' + ISNULL(PostName,'') FROM T_Account WHERE Domain = 'example.local' ORDER BY Account"));
-			Assert.Equal(new[] { "itanaka|3", "jsuzuki|3", "sito|1", "tyamada|3" },
+			Assert.Equal(new[] { "itanaka|3", "jsuzuki|3", "kobrien|1", "sito|1", "tyamada|3" },
 				Column("SELECT Account + '|' + CAST(Flag_Do AS varchar) FROM T_DM_Account ORDER BY Account"));
+			// a name with an apostrophe is stored as it is, in both tables
+			Assert.Equal(new[] { "Ken O'Brien", "Ken O'Brien" }, Column("SELECT Name FROM T_Account WHERE Account = 'kobrien' UNION ALL SELECT Name FROM T_DM_Account WHERE Account = 'kobrien'"));
 
 			// Deleting the domain server row removes its groups (prdDeleteGroup) and directory tables.
 			Assert.True((bool)Call(grid, "DeleteDB", 0));
