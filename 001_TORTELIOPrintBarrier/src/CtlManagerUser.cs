@@ -576,7 +576,8 @@ namespace TORTELIO.PrintBarrier
 			// Sends one reset request to the named submanager covering every live group whose
 			// ReportID begins with strReportID, then waits for one reply. Returns 0 when the reply
 			// is valid and nReturn is 0, otherwise -1. Shows no message itself, so the caller can
-			// report all submanagers in one box. Every path sets blSubError to match the result.
+			// report all submanagers in one box. blSubError is set here and cleared only by a valid
+			// reply whose nReturn is 0.
 			DataSet result = CAccessDB.Fill(sql);
 			blSubError = true;
 
@@ -665,7 +666,6 @@ namespace TORTELIO.PrintBarrier
 			else
 			{
 				sIPAddress = "";
-				blSubError = true;
 				clientSocket.close();
 				return -1;
 			}
@@ -675,7 +675,6 @@ namespace TORTELIO.PrintBarrier
 			int iRetConnect = clientSocket.Connect(sIPAddress,(int)port);
 			if(iRetConnect != 0)
 			{
-				blSubError = true;
 				clientSocket.close();
 				return -1;
 			}
@@ -684,7 +683,6 @@ namespace TORTELIO.PrintBarrier
 				iRetConnect = clientSocket.Send(sendBuffer);
 				if(iRetConnect <= 0)
 				{
-					blSubError = true;
 					clientSocket.close();
 					return -1;
 				}
@@ -699,7 +697,6 @@ namespace TORTELIO.PrintBarrier
 					iRetConnect = clientSocket.recv(RecvBuf,iTimeOut);
 					if(iRetConnect <= 0)
 					{
-						blSubError = true;
 						clientSocket.close();
 						return -1;
 					}
@@ -720,7 +717,6 @@ namespace TORTELIO.PrintBarrier
 								|| recvPacket.nCmdInfoSize != iRecvBufferSize
 								|| recvPacket.nVersion != ComTeleGraph.PBC_STRUCT_VER )
 							{
-								blSubError = true;
 								return -1;
 							}
 							else if (recvPacket.nReturn == 0)
@@ -730,7 +726,6 @@ namespace TORTELIO.PrintBarrier
 							}
 							else
 							{
-								blSubError = true;
 								return -1;
 							}
 						}
@@ -1204,8 +1199,8 @@ namespace TORTELIO.PrintBarrier
 		/// <summary>
 		/// Resets one account on its submanager. The header carries iUserFlg 2 and is followed by
 		/// the single group ID of the current grid row, so the payload is sizeof(PBC_UPTPRINTED) +
-		/// 4. Unlike SendResetSubInfo, it reports each outcome in its own message box. The
-		/// null-result and missing-IP paths return false and set blSubError.
+		/// 4. Unlike SendResetSubInfo, it reports each outcome in its own message box. blSubError is
+		/// set before the IP query and cleared only by a successful reply.
 		/// </summary>
 		private bool SendResetUserInfo(string Account, string strSubName, bool bPagesReduce)
 		{
@@ -1288,7 +1283,6 @@ namespace TORTELIO.PrintBarrier
 				strCaption = Common.GetResourceString("IDS_LOGDEL_ERROR_MESSAGE_TITLE");
 				strPromt = Common.GetResourceString("MES_USRMNG_CONNECT_ERR", strSubName);
 				MessageBox.Show(null,strPromt,strCaption,MessageBoxButtons.OK,MessageBoxIcon.Error,MessageBoxDefaultButton.Button1);
-				blSubError = true;
 				clientSocket.close();
 				return false;
 			}
@@ -1300,7 +1294,6 @@ namespace TORTELIO.PrintBarrier
 					strCaption = Common.GetResourceString("IDS_LOGDEL_ERROR_MESSAGE_TITLE");
 					strPromt = Common.GetResourceString("MES_USRMNG_SEND_ERR", strSubName);
 					MessageBox.Show(null,strPromt,strCaption,MessageBoxButtons.OK,MessageBoxIcon.Error,MessageBoxDefaultButton.Button1);
-					blSubError = true;
 					clientSocket.close();
 					return false;
 				}
@@ -1318,7 +1311,6 @@ namespace TORTELIO.PrintBarrier
 						strCaption = Common.GetResourceString("IDS_LOGDEL_ERROR_MESSAGE_TITLE");
 						strPromt = Common.GetResourceString("MES_USRMNG_RECEIVE_ERR", strSubName);
 						MessageBox.Show(null,strPromt,strCaption,MessageBoxButtons.OK,MessageBoxIcon.Error,MessageBoxDefaultButton.Button1);
-						blSubError = true;
 						clientSocket.close();
 						return false;
 					}
@@ -1338,7 +1330,6 @@ namespace TORTELIO.PrintBarrier
 								strCaption = Common.GetResourceString("IDS_LOGDEL_ERROR_MESSAGE_TITLE");
 								strPromt = Common.GetResourceString("MES_USRMNG_CONNECT_ERR", strSubName);
 								MessageBox.Show(null,strPromt,strCaption,MessageBoxButtons.OK,MessageBoxIcon.Error,MessageBoxDefaultButton.Button1);
-								blSubError = true;
 								return false;
 							}
 							else if (recvPacket.nReturn == 0)
@@ -1356,7 +1347,6 @@ namespace TORTELIO.PrintBarrier
 								// with the system ANSI code page.
 								strPromt = Common.GetResourceString("MES_USRMNG_RESETUSRERROR") + "\n" + Encoding.Default.GetString(recvPacket.szMessage);
 								MessageBox.Show(null,strPromt,strCaption,MessageBoxButtons.OK,MessageBoxIcon.Error,MessageBoxDefaultButton.Button1);
-								blSubError = true;
 								return false;
 							}
 						}
