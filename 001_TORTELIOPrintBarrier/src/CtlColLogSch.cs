@@ -909,12 +909,11 @@ namespace TORTELIO.PrintBarrier
 						foreach (object item in lstDstSub.Items)
 						{
 							DataRow[] drs = dtSubManager.Select("Name = '" + item.ToString().Replace("'","''") + "'");
-							string strWrite = item.ToString() + (char)0xff + (drs.Length > 0 ? drs[0]["IP"].ToString() : "") + "\n";
-							byte[] byteArr = new byte[strWrite.Length];
-							for (int j = 0; j < strWrite.Length; j++)
-							{
-								byteArr[j] = (byte)strWrite[j];
-							}
+							// 名前とIPはシステムの既定コードページで書き、区切りは1バイトの0xFF（サブマネージャー削除の通知と同じ形）
+							byte[] byteArr = System.Text.Encoding.Default.GetBytes(item.ToString());
+							fs.Write(byteArr, 0, byteArr.Length);
+							fs.WriteByte(0xff);
+							byteArr = System.Text.Encoding.Default.GetBytes((drs.Length > 0 ? drs[0]["IP"].ToString() : "") + "\n");
 							fs.Write(byteArr, 0, byteArr.Length);
 						}
 					}

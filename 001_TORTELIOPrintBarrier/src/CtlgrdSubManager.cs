@@ -2207,19 +2207,17 @@ namespace TORTELIO.PrintBarrier
 									dtChanged.Rows[i][1].ToString()+
 									"\n";
 
-								// Each char is cast to a single byte, so the file keeps only the
-								// low 8 bits of every UTF-16 unit. A record is the name, a 0xFF
-								// separator, the IP, then "\n". The writes go straight to fs; sw
-								// wraps the same stream, and closing sw closes fs as well.
-								byte[] byteArr=new byte[strWrite.Length];
-								char[] ArrChar=new char[strWrite.Length];
-								ArrChar=strWrite.ToCharArray();
-							
-								for(int j=0;j<strWrite.Length;j++)
-								{
-									byteArr[j]=(byte)ArrChar[j];
-								}
-								fs.Write(byteArr,0,strWrite.Length);
+								// A record is the name, a 0xFF separator, the IP, then "\n". The
+								// text goes in sw's encoding (the system code page; neither
+								// Shift_JIS nor UTF-8 uses the byte 0xFF), and the separator is
+								// written as that one byte. The writes go straight to fs; sw wraps
+								// the same stream, and closing sw closes fs as well.
+								int iFlag=strWrite.LastIndexOf(flag);
+								byte[] byteArr=System.Text.Encoding.Default.GetBytes(strWrite.Substring(0,iFlag));
+								fs.Write(byteArr,0,byteArr.Length);
+								fs.WriteByte((byte)flag);
+								byteArr=System.Text.Encoding.Default.GetBytes(strWrite.Substring(iFlag+1));
+								fs.Write(byteArr,0,byteArr.Length);
 							}
 							sw.Flush();		// 将缓存区清空
 							sw.Close();

@@ -164,8 +164,8 @@ namespace pbcmainui.Tests
 			Directory.CreateDirectory(Path.Combine(root, "TEMP"));
 			Environment.SetEnvironmentVariable("SystemRoot", root);
 			TestDb.Connect();
-			TestDb.Exec("DELETE FROM T_SubManager WHERE Name = 'SubA'");
-			TestDb.Exec("INSERT INTO T_SubManager (Name, ComputerName, IP) VALUES ('SubA', 'pc-a', '10.0.0.1')");
+			TestDb.Exec("DELETE FROM T_SubManager WHERE Name = 'SubA東京'");
+			TestDb.Exec("INSERT INTO T_SubManager (Name, ComputerName, IP) VALUES ('SubA東京', 'pc-a', '10.0.0.1')");
 			FrmMain main = Main(1, 7);
 			CtlColLogSch ctl = F<CtlColLogSch>(main, "ctlColLogSch");
 			Handler(ctl, "CtlColLogSch_Load");
@@ -175,13 +175,15 @@ namespace pbcmainui.Tests
 
 			Assert.Empty(Answer(DialogResult.OK, () => Handler(ctl, "btnCollect_Click")));
 			F<RadioButton>(ctl, "rdoOther").Checked = true;
-			F<ListBox>(ctl, "lstSrcSub").SelectedIndex = F<ListBox>(ctl, "lstSrcSub").Items.IndexOf("SubA");
+			F<ListBox>(ctl, "lstSrcSub").SelectedIndex = F<ListBox>(ctl, "lstSrcSub").Items.IndexOf("SubA東京");
 			Handler(ctl, "btnAdd_Click");
 			Assert.Empty(Answer(DialogResult.OK, () => Handler(ctl, "btnCollect_Click")));
 
 			Assert.Equal(new[] { "PIPE COLLECTLOG_ALL OK", "PIPE COLLECTLOG OK" },
 				File.ReadAllLines(log).Skip(before).Select(l => l.Substring(20)).Where(l => l.StartsWith("PIPE")));
-			Assert.Equal("SubA\u00ff10.0.0.1\n", Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(Path.Combine(root, "TEMP", "pbcUI2Sv.tmp"))));
+			// the name in the system code page (UTF-8 here), a 0xFF byte, the IP
+			Assert.Equal(Encoding.Default.GetBytes("SubA東京").Concat(new byte[] { 0xff }).Concat(Encoding.Default.GetBytes("10.0.0.1\n")),
+				File.ReadAllBytes(Path.Combine(root, "TEMP", "pbcUI2Sv.tmp")));
 		}
 
 		[Fact]

@@ -288,6 +288,7 @@ namespace pbcmainui.Tests
 			Assert.Contains("u2\\test.local\\127.0.0.2", File.ReadAllLines("SVRUserInfo.dat"));
 			Assert.Contains("127.0.0.1=SM_T1.pbc", File.ReadAllLines("SVRSubInfo.ini"));
 			Assert.True(File.Exists("UserInfo.cab"));
+
 		}
 
 		/// <summary>Edits a row of view 10 the way typing does and leaves it, which saves it.</summary>
@@ -326,19 +327,23 @@ namespace pbcmainui.Tests
 			// a name already used is refused; a new row is inserted
 			Assert.NotEmpty(EditSubManager(ctl, row, "SM_T1", "pc3", "127.0.0.3"));
 			Assert.Equal(0, UserData.One("SELECT COUNT(*) FROM T_SubManager WHERE ComputerName = 'pc3'"));
-			Assert.Empty(EditSubManager(ctl, row, "SM_T3", "pc3", "127.0.0.3"));
-			Assert.Equal("127.0.0.3", UserData.One("SELECT IP FROM T_SubManager WHERE Name = 'SM_T3'"));
-			// renaming SM_T2 follows it into the groups; deleting SM_T3 is confirmed and noticed on close
+			Assert.Empty(EditSubManager(ctl, row, "SM_T3東京", "pc3", "127.0.0.3"));
+			Assert.Equal("127.0.0.3", UserData.One("SELECT IP FROM T_SubManager WHERE Name = 'SM_T3東京'"));
+			// renaming SM_T2 follows it into the groups; deleting SM_T3東京 is confirmed and noticed on close
 			int sm2 = dt.Rows.Cast<DataRow>().ToList().FindIndex(r => r[0].ToString() == "SM_T2");
 			EditSubManager(ctl, sm2, "SM_T2b", null, null);
 			Assert.Equal("SM_T2b", UserData.One("SELECT SubManager FROM T_Group WHERE ID = 5102"));
 			EditSubManager(ctl, row, "", "", "");
-			Assert.Equal(0, UserData.One("SELECT COUNT(*) FROM T_SubManager WHERE Name = 'SM_T3'"));
+			Assert.Equal(0, UserData.One("SELECT COUNT(*) FROM T_SubManager WHERE Name = 'SM_T3東京'"));
 			int logAt = ServerLog().Length;
 			var texts = UserUi.Run(() => UserUi.Click(main, "tskSubManage_Click"));
 			Assert.Equal(new[] { UserUi.Res("MES_SUBCOM_DELSUB_COLL") }, texts);
 			UserUi.Pump(() => ServerLog().Length > logAt, 3000);
 			Assert.Contains("PIPE DELSUBMANAGER OK", ServerLog().Substring(logAt));
+			// the deleted station as the server reads it: its name in the system code page, a 0xFF byte, its IP
+			System.Text.Encoding ansi = System.Text.Encoding.Default, latin1 = System.Text.Encoding.GetEncoding(28591);
+			Assert.Contains(latin1.GetString(ansi.GetBytes("SM_T3東京").Concat(new byte[] { 0xff }).Concat(ansi.GetBytes("127.0.0.3\n")).ToArray()),
+				latin1.GetString(File.ReadAllBytes(Path.Combine(Path.GetTempPath(), "TEMP", "pbcUI2Sv.tmp"))));
 		}
 
 		[Fact]
