@@ -150,6 +150,7 @@ namespace TORTELIO.PrintBarrier
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "ユーザー情報エクスポート";
 			this.Load += new System.EventHandler(this.FrmProcessExportUserInfo_Load);
+			this.Closing += new System.ComponentModel.CancelEventHandler(this.FrmProcessExportUserInfo_Closing);
 			this.ResumeLayout(false);
 
 		}
@@ -177,6 +178,15 @@ namespace TORTELIO.PrintBarrier
 			}
 
 			Close();
+		}
+
+		/// <summary>
+		/// Closing from the title bar stops a running export as the cancel button does, so the
+		/// worker does not go on with a form that is gone.
+		/// </summary>
+		private void FrmProcessExportUserInfo_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+		{
+			if( ExeThd != null && ExeThd.IsAlive ) ExeThd.Abort();
 		}
 
 		/// <summary>

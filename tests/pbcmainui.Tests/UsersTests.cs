@@ -289,6 +289,27 @@ namespace pbcmainui.Tests
 			Assert.Contains("127.0.0.1=SM_T1.pbc", File.ReadAllLines("SVRSubInfo.ini"));
 			Assert.True(File.Exists("UserInfo.cab"));
 
+			// closed from the title bar while the server compresses (held stopped): the export thread
+			// ends at once, as by the cancel button, and not only when the server answers
+			Action<string> server = sig => System.Diagnostics.Process.Start("kill", sig + " " + File.ReadAllText("/tmp/pbcsrv/server.pid").Trim()).WaitForExit();
+			Thread worker = null;
+			bool stopped;
+			server("-STOP");
+			try
+			{
+				UserUi.Run(() => UserUi.Click(main, "tskExportUserInfo_Click"), f =>
+				{
+					if (f is FrmProcessExportUserInfo && UserUi.Get<Label>(f, "lblInfo").Text == UserUi.Res("IDS_EXPORTUSERINFO_STATUS2"))
+					{
+						worker = UserUi.Get<Thread>(f, "ExeThd");
+						f.Close();
+					}
+					return false;
+				});
+				stopped = worker.Join(3000);
+			}
+			finally { server("-CONT"); }
+			Assert.True(stopped);
 		}
 
 		/// <summary>Edits a row of view 10 the way typing does and leaves it, which saves it.</summary>
