@@ -227,8 +227,8 @@ namespace TORTELIO.PrintBarrier
             }
             else
             {
-                // strDatas and strBelongObject are only ever appended to here, so whatever
-                // is already in them from an earlier run stays in front of the new values.
+                // strDatas and strBelongObject are only appended to here; the callers empty
+                // them before the first row of a rule.
                 ReportRule.strDatas.Add(rd.GetString(rd.GetOrdinal("Data")));
             }
 
@@ -306,6 +306,9 @@ namespace TORTELIO.PrintBarrier
 
             try
             {
+                // 前に選んだルール（チェックで戻された場合）の値を残さない
+                ReportRule.strBelongObject.Clear();
+                ReportRule.strDatas.Clear();
                 //ルール一覧からレポート作成の為、情報の取得
                 rd = CAccessDB.QueryTable(STR_WZD_SQL);
 
@@ -546,8 +549,8 @@ namespace TORTELIO.PrintBarrier
 
                     while (rd.Read())
                     {
-                        // These printer names are added to strDatas after any Data values already
-                        // stored there.
+                        // strDatas is empty here (a type 3 rule keeps its Data values in
+                        // strBelongObject), so it ends up with just these printer names.
                         ReportRule.strDatas.Add(rd.GetString(0));
                     }
                 }

@@ -252,10 +252,15 @@ namespace pbcmainui.Tests
 			Assert.Equal(new[] { "2019年10月:22", "2019年11月:23" }, Shown(main, out texts).Select().Select(r => r["Account"] + ":" + r["Pages"]).ToArray());
 			Assert.Empty(FrmWzdReportSel.WzdStack);
 
-			// the saved rule again, through the existing-rule page
+			// the saved rule again, through the existing-rule page, once a rule whose group is gone was refused there
 			Print("2019/11/03", 100, 100, 100, 7003, "RptU3", "RptSub2", "RptPrnA", "RptDrvA", "LPT1", 1);
+			Drop("RptGone");
+			TestDb.Exec("INSERT INTO T_ReportRule (Name, ObjectType, TermType, GraphType, RuleType, BeginDate, EndDate) VALUES ('RptGone', 1, 6, 1, 3, '2019/10/01', '2019/11/30')");
+			TestDb.Exec("INSERT INTO T_ReportRuleOther (Name, BelongObject, Data) VALUES ('RptGone', '7999', 'RptSales')");
 			RptUi.Run(wizard,
 				RptUi.On<FrmWzdReportSel>(f => { RptUi.Get<RadioButton>(f, "rdoOld").Checked = true; RptUi.Click(f, "btnNext"); }),
+				RptUi.On<FrmWzdRuleSel>(f => { RptUi.Get<ListBox>(f, "lsbOldrule").SelectedItem = "RptGone"; RptUi.Click(f, "btnNext"); }),
+				RptUi.Answer(DialogResult.OK),
 				RptUi.On<FrmWzdRuleSel>(f => { RptUi.Get<ListBox>(f, "lsbOldrule").SelectedItem = "RptWizard"; RptUi.Click(f, "btnNext"); }));
 			Assert.Equal(new[] { "2019年10月:22", "2019年11月:123" }, Shown(main, out texts).Select().Select(r => r["Account"] + ":" + r["Pages"]).ToArray());
 			Assert.Empty(Application.OpenForms.Cast<Form>().Where(f => f.Visible && !(f is FrmMain)));
