@@ -607,9 +607,9 @@ namespace TORTELIO.PrintBarrier
 			int nID = 0;
 			try
 			{
-				// Table and field names are concatenated unquoted. Any error is swallowed. An
-				// empty table returns NULL, and the cast then throws, so the result is 0 and the
-				// first ID becomes 1.
+				// Table and field names are concatenated unquoted. An empty table returns NULL,
+				// and the cast then throws, so the result is 0 and the first ID becomes 1. A
+				// failed query goes on to the caller, so no ID that exists is handed out again.
 				string strCmd = "SELECT MAX(" + strIDField + ") FROM " + strTable;
 				System.Data.DataSet ds = CAccessDB.Fill(strCmd);
 				if (ds.Tables[0].Rows.Count > 0)
@@ -617,7 +617,7 @@ namespace TORTELIO.PrintBarrier
 					nID = (int)ds.Tables[0].Rows[0][0];
 				}
 			}
-			catch
+			catch (InvalidCastException)
 			{
 			}
 
