@@ -100,7 +100,7 @@ namespace TORTELIO.PrintBarrier.comm
 		[DllImport("User32.dll", CharSet = CharSet.Auto, SetLastError = true)]
 		public static extern IntPtr SendMessageTimeout(IntPtr hWnd,uint Msg, UIntPtr wParam,string  lParam, SendMessageTimeoutFlags fuFlags, uint uTimeout, out UIntPtr lpdwResult) ;
 		[DllImport("User32.dll",CharSet = CharSet.Auto)]  
-		public static extern int GetWindowText( int hWnd,string lpWindowText,int nMaxCount );
+		public static extern int GetWindowText( int hWnd,System.Text.StringBuilder lpWindowText,int nMaxCount );
 		[DllImport("User32.dll",CharSet = CharSet.Auto)]  
 		public static extern IntPtr GetDlgItem(IntPtr hWnd,int nIDDlgItem );
 		//向一个窗口目的发送一个信息
