@@ -30,7 +30,7 @@ namespace TORTELIO.PrintBarrier
 			{
 				LoadRule(strRuleName);
 
-				//レポート作成（ルールが無ければm_ReportManが無くExportToDiskで例外）
+				//レポート作成（ルールが無ければm_ReportManが無くCreateReportで例外）
 				ReportFactory factory = new ReportFactory();
 				factory.CreateReport(null, 0);
 				string strPdfName = strRuleName + "_" + strTime + ".pdf";

@@ -101,8 +101,8 @@ namespace TORTELIO.PrintBarrier
                 this.process.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
                 this.process.CancelCreate += new DelegateCancelCreate(this.CancelCreate);
                 // Rule types 1 to 11 each map to a report class. Any other value leaves
-                // m_ReportMan null, so the next line throws and the catch below ends the call
-                // without showing the dialog.
+                // m_ReportMan null, so the next line throws before the dialog is shown and the
+                // catch below passes that on to the caller.
                 switch (ReportRule.untRuleType)
                 {
                     case 1:
@@ -140,6 +140,7 @@ namespace TORTELIO.PrintBarrier
             catch (Exception e)
             {
                 string strErr = e.ToString();
+                throw;
             }
 
 

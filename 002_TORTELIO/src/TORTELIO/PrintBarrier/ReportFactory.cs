@@ -134,7 +134,7 @@ namespace TORTELIO.PrintBarrier
 
 				// Rule types 1 to 3 share the pages-by-date report, and 6 and 7 share the
 				// over-limit report. Any other value leaves m_ReportMan null, and the next line
-				// then throws into the catch below.
+				// then throws; the catch below passes that on to the caller.
 				switch(ReportRule.untRuleType)
 				{
 					case 1:
@@ -169,6 +169,7 @@ namespace TORTELIO.PrintBarrier
 			catch(Exception e)
 			{
 				e.ToString();
+				throw;
 			}
 		}
 
