@@ -2202,21 +2202,15 @@ namespace TORTELIO.PrintBarrier
 								char flag=(char)0xff;
 								// 存储名称、IP
 
-								string strWrite=	dtChanged.Rows[i][0].ToString()+
-									flag+
-									dtChanged.Rows[i][1].ToString()+
-									"\n";
-
 								// A record is the name, a 0xFF separator, the IP, then "\n". The
 								// text goes in sw's encoding (the system code page; neither
 								// Shift_JIS nor UTF-8 uses the byte 0xFF), and the separator is
 								// written as that one byte. The writes go straight to fs; sw wraps
 								// the same stream, and closing sw closes fs as well.
-								int iFlag=strWrite.LastIndexOf(flag);
-								byte[] byteArr=System.Text.Encoding.Default.GetBytes(strWrite.Substring(0,iFlag));
+								byte[] byteArr=System.Text.Encoding.Default.GetBytes(dtChanged.Rows[i][0].ToString());
 								fs.Write(byteArr,0,byteArr.Length);
 								fs.WriteByte((byte)flag);
-								byteArr=System.Text.Encoding.Default.GetBytes(strWrite.Substring(iFlag+1));
+								byteArr=System.Text.Encoding.Default.GetBytes(dtChanged.Rows[i][1].ToString()+"\n");
 								fs.Write(byteArr,0,byteArr.Length);
 							}
 							sw.Flush();		// 将缓存区清空
